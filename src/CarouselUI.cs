@@ -1,0 +1,47 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+using QUAVITO;
+using Bullsi;
+using RemoteData;
+
+public class CarouselUI : MonoBehaviour, IDragHandler, IMoveHandler, IBeginDragHandler, IEndDragHandler
+{
+	public CarouselController carouselController;
+	
+	public void OnMove(AxisEventData eventData)
+	{
+		// Only moves with a zero move vector are handled; any nonzero vector returns at once.
+		if(eventData.moveVector.sqrMagnitude > 0)
+		{
+			return;
+		}
+		
+		if(eventData.moveDir == MoveDirection.Left)
+		{
+			carouselController.PrevItemButtonPushed();
+			return;
+		}
+		else if(eventData.moveDir == MoveDirection.Right)
+		{
+			carouselController.NextItemButtonPushed();
+			return;
+		}
+	}
+	
+	public void OnBeginDrag(PointerEventData eventData)
+	{
+		
+	}
+	
+	public void OnDrag(PointerEventData eventData)
+	{
+		
+	}
+	
+	public void OnEndDrag(PointerEventData eventData)
+	{
+		
+	}
+}

@@ -1,0 +1,7 @@
+using System;
+
+/// <summary>
+/// Example implementation of serializable dictionary for use with <see cref="SerializableDictionaryPropertyDrawer"/>.
+/// </summary>
+[Serializable]
+public class SerializableDictionaryIntString : SerializableDictionary<int, string> { }
