@@ -1,6 +1,6 @@
 using UnityEngine;
 using QUAVITO;
-using Bullsi;
+using static Bullsi;
 using Facebook.Unity;
 
 public class AchievementController : MonoBehaviour

@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Bullsi;
-using RemoteData;
+using static Bullsi;
 
 public class AppLinkCarouselItemPanel : CarouselItemPanel 
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Text;
-using Bullsi;
+using static Bullsi;
 
 /// <summary>
 /// Computer player: picks a target through CPUPlayerAI, then plays backswing and forward swing

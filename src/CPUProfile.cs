@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Bullsi;
+using static Bullsi;
 
 [CreateAssetMenu(menuName = "CPU Profile")]
 public class CPUProfile : ScriptableObject, Profile {

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Bullsi;
+using static Bullsi;
 using CorruptedSmileStudio.Feeds;
 using QUAVITO;
 using QUAVITO.DataIO;

@@ -3,8 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 
 using QUAVITO;
-using Bullsi;
-using RemoteData;
+using static Bullsi;
 
 public class CarouselGameButton : BullsiButton
 {

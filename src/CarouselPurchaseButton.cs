@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using QUAVITO;
-using Bullsi;
-using RemoteData;
+using static Bullsi;
 
 using Prime31;
 

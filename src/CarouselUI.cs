@@ -3,8 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 using QUAVITO;
-using Bullsi;
-using RemoteData;
+using static Bullsi;
 
 public class CarouselUI : MonoBehaviour, IDragHandler, IMoveHandler, IBeginDragHandler, IEndDragHandler
 {

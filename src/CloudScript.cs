@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using PlayFab;
 using PlayFab.ClientModels;
-using SimpleJSON;
 
 /// <summary>
 /// Wraps PlayFab CloudScript calls. Each enum value's StringValue is the server-side function name,

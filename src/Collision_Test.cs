@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using QUAVITO;
 using QUAVITO.DataIO;
-using Bullsi;
+using static Bullsi;
 
 /// <summary>
 /// Debug scene that throws or places test darts at chosen board points, cycling through the

@@ -6,7 +6,7 @@ using UnityEngine.Assertions;
 
 public class DartBuilder : MonoBehaviour {
 
-    public Pritelio.DartConfig dartConfig;
+    public Bullsi.DartConfig dartConfig;
     public GameObject dartParent;
 
     struct DartPieceExtremities {
@@ -20,7 +20,7 @@ public class DartBuilder : MonoBehaviour {
     /// Builds a barrel, shaft and flight under the parent, stacking them end to end along local z
     /// using each part's capsule collider.
     /// </summary>
-    public static void BuildDart(Pritelio.DartConfig config, GameObject parent, bool clearExistingChildren = true) {
+    public static void BuildDart(Bullsi.DartConfig config, GameObject parent, bool clearExistingChildren = true) {
         if (parent == null) {
             Debug.Log("DartBuilder: Tried to build a dart with no parent object - giving up.");
             return;
@@ -39,9 +39,9 @@ public class DartBuilder : MonoBehaviour {
         }
 
         var assetPaths = new string[] {
-            Pritelio.DartBarrelExtension.AssetPath(config.barrel),
-            Pritelio.DartShaftExtension.AssetPath(config.shaft),
-            Pritelio.DartFlightExtension.AssetPath(config.flight)
+            DartBarrelExtension.AssetPath(config.barrel),
+            DartShaftExtension.AssetPath(config.shaft),
+            DartFlightExtension.AssetPath(config.flight)
         };
 
         List<DartPieceExtremities> pieces = new List<DartPieceExtremities>();

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Reflection;
-using Pritelio;
+using static Bullsi;
 
 public static class DartFlightExtension
 {

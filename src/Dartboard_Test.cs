@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Bullsi;
+using static Bullsi;
 
 public class Dartboard_Test : MonoBehaviour {
 

@@ -4,8 +4,8 @@ using QUAVITO;
 using QUAVITO.Localisation;
 using QUAVITO.Monetisation;
 using QUAVITO.DataIO;
-using Bullsi;
-using DartComponent;
+using static Bullsi;
+using static DartComponent;
 using UnityEngine.UI;
 
 /// <summary>

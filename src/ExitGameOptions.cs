@@ -2,10 +2,8 @@ using UnityEngine;
 
 using QUAVITO;
 using QUAVITO.DataIO;
-using ErrorLogger;
 
-using Bullsi;
-using RemoteData;
+using static Bullsi;
 
 public class ExitGameOptions : MonoBehaviour {
 

@@ -5,8 +5,8 @@ using QUAVITO;
 using QUAVITO.DataIO;
 using QUAVITO.Localisation;
 using QUAVITO.Monetisation;
-using DartComponent;
-using Bullsi;
+using static DartComponent;
+using static Bullsi;
 
 /// <summary>
 /// Runs one match: loads the match UIs, moves between intro, play, finished and results, and

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Bullsi;
+using static Bullsi;
 using QUAVITO.Monetisation;
 
 /// <summary>

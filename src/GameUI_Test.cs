@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Bullsi;
+using static Bullsi;
 using QUAVITO.DataIO;
 
 /// <summary>

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using PlayFab;
 using PlayFab.ClientModels;
-using Bullsi;
+using static Bullsi;
 using QUAVITO;
 
 /// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using QUAVITO;
 using QUAVITO.Localisation;
 using QUAVITO.DataIO;
-using Bullsi;
+using static Bullsi;
 using UnityEngine.UI;
 
 public class HowToPlayController : MonoBehaviour {

@@ -7,7 +7,7 @@ using QUAVITO.DataIO;
 using QUAVITO.Localisation;
 using QUAVITO.Monetisation;
 using Prime31;
-using Bullsi;
+using static Bullsi;
 using Facebook.Unity;
 
 public class LoadingAppController : MonoBehaviour {

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Bullsi;
+using static Bullsi;
 
 public class LocalProfile: Profile
 {

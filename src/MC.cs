@@ -1,5 +1,5 @@
 using UnityEngine;
-using Bullsi;
+using static Bullsi;
 
 /// <summary>
 /// Referee display and sound: three labels over the dartboard, only one shown at a time, plus one

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Bullsi;
+using static Bullsi;
 
 /// <summary>
 /// Cycles the match announcer through a scripted match forever, labelling each call on screen.

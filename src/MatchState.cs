@@ -1,4 +1,4 @@
-using Pritelio;
+using static Bullsi;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -156,7 +156,7 @@ public class MatchState : BitStore.Serializable
                 case ProfileType.PredefinedCPU:
                     // The same 10-bit identifier written by Serialize, turned back into a CPU
                     // profile through LoadConfig.
-                    Pritelio.CPUProfile profile = (Pritelio.CPUProfile)reader.ReadBits(10);
+                    Bullsi.CPUProfile profile = (Bullsi.CPUProfile)reader.ReadBits(10);
                     CPUProfile cpuProfile = profile.LoadConfig();
                     profiles.Add(cpuProfile);
                     m_readInfos.Add(new PlayerMatchInfo(reader));

@@ -359,9 +359,7 @@ public class MatchStats
 	
 	public static int TotalDoublesHit( PlayerLegInfo legInfo )
 	{
-		// Unlike the other leg totals this starts from zero, not from a stored leg total, so only
-		// doubles hit in the last turn are counted.
-		int numDoublesHit = 0;
+		int numDoublesHit = legInfo.totalDoublesHit;
 		
 		if ( legInfo.LastTurn != null )
 		{

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Pritelio;
+using static Bullsi;
 
 /// <summary>
 /// Decides whether each menu entry is shown, hidden or locked for the given profile, so menus can
@@ -15,9 +15,9 @@ static public class MenuItemExtension
 		// Login types compare by numeric order: values at or below ProPlayer_ProVersionOwner get
 		// the offline tournament, higher values get the online one, so exactly one of the two is
 		// shown.
-		case MenuItem.BDOTournament:
+		case MenuItem.TELRIREXTournament:
 			return ((int)profile.loginType <= (int)LoginType.ProPlayer_ProVersionOwner) ? MenuItemState.Hidden : MenuItemState.Available;
-		case MenuItem.BDOTournamentOffline:
+		case MenuItem.TELRIREXTournamentOffline:
 			return ((int)profile.loginType <= (int)LoginType.ProPlayer_ProVersionOwner) ? MenuItemState.Available : MenuItemState.Hidden;
 		case MenuItem.GuestPlayerMenu: case MenuItem.GuestProfileCard:
 			return (profile.loginType == LoginType.Guest) ? MenuItemState.Available : MenuItemState.Hidden;
@@ -64,8 +64,8 @@ static public class MenuItemExtension
 		case MenuItem.WorldTournament:
 			return (profile.progress.rank >= Rank.Champion) ? MenuItemState.Available : MenuItemState.Locked;
 		case MenuItem.GeorgiesChallenge:
-		// Stays locked until both BDOWorldChampion and World have been won.
-		return (!profile.progress.hasWonTrophy(Trophy.BDOWorldChampion) || !profile.progress.hasWonTrophy(Trophy.World)) ? MenuItemState.Locked : MenuItemState.Available;
+		// Stays locked until both TELRIREXWorldChampion and World have been won.
+		return (!profile.progress.hasWonTrophy(Trophy.TELRIREXWorldChampion) || !profile.progress.hasWonTrophy(Trophy.World)) ? MenuItemState.Locked : MenuItemState.Available;
 		case MenuItem.WonTrophyLocal:
 			return profile.progress.hasWonTrophy(Trophy.Local) ? MenuItemState.Available : MenuItemState.Hidden;
 		case MenuItem.WonTrophyCounty:
@@ -88,8 +88,8 @@ static public class MenuItemExtension
 			return profile.progress.hasWonTrophy(Trophy.TriTrophyTBC) ? MenuItemState.Available : MenuItemState.Hidden;
 		case MenuItem.WonTrophyGeorgiesTankard:
 			return profile.progress.hasWonTrophy(Trophy.GeorgiesTankard) ? MenuItemState.Available : MenuItemState.Hidden;
-		case MenuItem.WonTrophyBDOWorldChampion:
-			return profile.progress.hasWonTrophy(Trophy.BDOWorldChampion) ? MenuItemState.Available : MenuItemState.Hidden;
+		case MenuItem.WonTrophyTELRIREXWorldChampion:
+			return profile.progress.hasWonTrophy(Trophy.TELRIREXWorldChampion) ? MenuItemState.Available : MenuItemState.Hidden;
 		case MenuItem.MultiDarts: case MenuItem.FlightCreator: case MenuItem.Tournaments:
 			return MenuItemState.Hidden;
 		}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Bullsi;
+using static Bullsi;
 
 /// <summary>
 /// Progress is split between two stores: trophies, highest rounds and tournament saves go through

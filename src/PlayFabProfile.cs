@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using PlayFab;
 using PlayFab.ClientModels;
-using Bullsi;
+using static Bullsi;
 using QUAVITO.Localisation;
 using QUAVITO.DataIO;
 

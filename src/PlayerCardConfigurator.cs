@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
-using Bullsi;
+using static Bullsi;
 using QUAVITO.Localisation;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Bullsi;
+using static Bullsi;
 
 public class PlayerController : MonoBehaviour {
 	#region Constants
@@ -110,9 +110,9 @@ public class PlayerController : MonoBehaviour {
 		
 		matchInfo.LastTurn.AddThrow( );
 		
-		// AddThrow comes before this, so the count already includes this throw; darts has exactly
-		// three entries, so a fourth throw in a turn goes out of range.
-		this.activeDart = this.darts[ matchInfo.LastTurn.TotalDartsThrown ];
+		// The throw just added has no number hit yet, so the count is this dart's index; darts has
+		// exactly three entries, so a fourth throw in a turn goes out of range.
+		this.activeDart = this.darts[ MatchStats.TotalDartsThrown( matchInfo.LastTurn ) ];
 		this.activeDart.gameObject.SetActive( true );
 	}
 	

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Bullsi;
+using static Bullsi;
 
 public class PlayerDartConfigurator: MonoBehaviour
 {

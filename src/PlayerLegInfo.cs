@@ -1,4 +1,4 @@
-using Pritelio;
+using static Bullsi;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

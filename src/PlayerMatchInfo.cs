@@ -1,4 +1,4 @@
-using Pritelio;
+using static Bullsi;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 using QUAVITO;
-using Bullsi;
-using RemoteData;
+using static Bullsi;
 
 using Prime31;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Pritelio;
+using static Bullsi;
 
 static public class RankExtension
 {

@@ -1,5 +1,5 @@
 using System;
-using BitStore;
+using static BitStore;
 using QUAVITO;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -86,7 +86,7 @@ public class TournamentController : MonoBehaviour
 		Bullsi.Tournament id = config.persistenceIdentifier;
 		
 		// update online profile, if necessary
-		if (id != Bullsi.Tournament.Invalid)
+		if (id != Bullsi.Tournament.INVALID)
 		{
 			var profile = ProfileManager.currentProfile.progress as OnlineProgression;
 			if (profile != null)
@@ -136,7 +136,7 @@ public class TournamentController : MonoBehaviour
 		var playerWon = false;
 		// The trophy only counts when the final round was reached and the first match info, taken
 		// here as the player's, is a win.
-		if (config.trophy != Bullsi.Trophy.Invalid &&
+		if (config.trophy != Bullsi.Trophy.NoTrophy &&
 			IsPlayingLastRound() &&
 			CurrentMatchState().matchInfos[0].result == ePlayResult.Winner)
 		{
@@ -147,7 +147,7 @@ public class TournamentController : MonoBehaviour
 			playerWon = true;
 		}
 		
-		SceneFader.FadeOutAndLoadScene(playerWon ? Bullsi.Scene.TrophyCabinet : Bullsi.Scene.OnlineCompetition);
+		SceneFader.FadeOutAndLoadScene(playerWon ? Bullsi.Scene.UIObject_Achievement : Bullsi.Scene.Carousel);
 		
 		// get rid of ourself
 		DestroyObject(gameObject);

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using QUAVITO;
-using RemoteData;
 using UnityEngine.UI;
 
 public class TournamentItemPanel : CarouselItemPanel 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using BitStore;
+using static BitStore;
 
 public class TournamentState : Serializable
 {

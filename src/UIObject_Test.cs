@@ -4,7 +4,7 @@ using QUAVITO.DataIO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bullsi;
+using static Bullsi;
 
 /// <summary>
 /// Test harness that builds a sample two-player 501 match and opens the intro, pause and results
@@ -76,7 +76,7 @@ public class UIObject_Test : MonoBehaviour, InputObserver
 
         // A leg only ends by taking the outshot branch, so the loop relies on the random T20 turns
         // eventually leaving a score the outshot manager can finish.
-        while (legInfo.result == ePlayResult.Continue)
+        while (legInfo.result == ePlayResult.StillPlaying)
         {
           legInfo.AddTurn(matchState.gameRules);
           PlayerTurnInfo turnInfo = legInfo.LastTurn;

@@ -1,4 +1,4 @@
-using Pritelio;
+using static Bullsi;
 using System.Collections;
 using System.Collections.Generic;
 using QUAVITO.Monetisation;
@@ -115,7 +115,7 @@ public class Umpire : MonoBehaviour, InputObserver {
             // boundary.
             gameController.tournamentController.AutoSaveImmediately();
             yield return StartCoroutine(AdvertBreak());
-        } while (ActivePlayer.matchInfo.result == ePlayResult.NoResult);
+        } while (ActivePlayer.matchInfo.result == ePlayResult.StillPlaying);
         this.ActivePlayer = null;
 
         FinishMatch();
@@ -132,12 +132,12 @@ public class Umpire : MonoBehaviour, InputObserver {
         var players = gameController.players;
         // A new set is opened when none exists yet or when the last one has a result; a new leg
         // likewise, always starting at the match's starting score.
-        if ((sampleMatchInfo.LastSet == null) || (sampleMatchInfo.result != ePlayResult.NoResult)) {
+        if ((sampleMatchInfo.LastSet == null) || (sampleMatchInfo.result != ePlayResult.StillPlaying)) {
             foreach (var player in players) {
                 player.NewSet();
             }
         }
-        if ((sampleMatchInfo.LastLeg == null) || (sampleMatchInfo.LastLeg.result != ePlayResult.NoResult)) {
+        if ((sampleMatchInfo.LastLeg == null) || (sampleMatchInfo.LastLeg.result != ePlayResult.StillPlaying)) {
             foreach (var player in players) {
                 player.NewLeg(new PlayerLegInfo(matchState.startingScore));
             }
@@ -157,14 +157,14 @@ public class Umpire : MonoBehaviour, InputObserver {
                         Debug.Log("FinishAllMatchInfosForTurn, turnInfo = " + pLegInfo.LastTurn);
                         pLegInfo.FinishTurn(matchState.gameRules);
                     }
-                    if (pLegInfo.result != ePlayResult.NoResult) {
+                    if (pLegInfo.result != ePlayResult.StillPlaying) {
                         pSetInfo.FinishLeg();
                     }
                 }
             }
             // pSetInfo is read here outside the null check above, so this step relies on every
             // player already having a set, which ReadyAllMatchInfosForNextTurn provides.
-            if (pSetInfo.result != ePlayResult.NoResult) {
+            if (pSetInfo.result != ePlayResult.StillPlaying) {
                 matchInfo.FinishSet();
             }
         }
@@ -235,7 +235,7 @@ public class Umpire : MonoBehaviour, InputObserver {
             int next;
             OutShot outshot = OutShotManager.DefaultManager.OutShotForTurn(legInfo, out next);
             if (outshot != null) {
-                closeupCam.FocusOnNumber(outshot.numbers[next], smoothTransition: true);
+                closeupCam.FocusOnNumber(outshot.numbers[next], animated: true);
             }
         }
 
@@ -247,7 +247,7 @@ public class Umpire : MonoBehaviour, InputObserver {
         do {
             if (closeupCam.gameObject.activeSelf && throwInfo.targetNumber != null 
                 && !closeupCam.CurrentFocussedNumber.IsEqualToDartboardNumber(throwInfo.targetNumber)) {
-                closeupCam.SmartFocusOnNumberForTurn(throwInfo.targetNumber, turnInfo);
+                closeupCam.SmartFocusOnNumberForTurn(throwInfo.targetNumber, turnInfo, true);
             }
 
             if (ActivePlayer.ActiveDart.HasLaunched())
@@ -294,7 +294,7 @@ public class Umpire : MonoBehaviour, InputObserver {
         UmpireDebugLog("Number hit = " + ScoreFormatter.NumberDescription(throwInfo.numberHit));
 
         if (closeupCam.gameObject.activeSelf) {
-            gameController.closeUpCamera.SmartFocusOnNumberForTurn(throwInfo.numberHit, turnInfo);
+            gameController.closeUpCamera.SmartFocusOnNumberForTurn(throwInfo.numberHit, turnInfo, true);
         }
         UmpireDebugLog("Throw Finished");
 
@@ -381,11 +381,11 @@ public class Umpire : MonoBehaviour, InputObserver {
     /// before the leg, and the leg before a plain turn.
     /// </summary>
     private IEnumerator AnnounceFinish(PlayerTurnInfo lastTurn, int turnPointsScored) {
-        if (ActivePlayer.matchInfo.result != ePlayResult.NoResult) {
+        if (ActivePlayer.matchInfo.result != ePlayResult.StillPlaying) {
             yield return StartCoroutine(AnnounceMatchFinish(lastTurn));
-        } else if (ActivePlayer.matchInfo.LastSet.result != ePlayResult.NoResult) {
+        } else if (ActivePlayer.matchInfo.LastSet.result != ePlayResult.StillPlaying) {
             yield return StartCoroutine(AnnounceSetFinish(lastTurn));
-        } else if (ActivePlayer.matchInfo.LastLeg.result != ePlayResult.NoResult) {
+        } else if (ActivePlayer.matchInfo.LastLeg.result != ePlayResult.StillPlaying) {
             yield return StartCoroutine(AnnounceLegFinish(lastTurn));
         } else {
             yield return StartCoroutine(AnnounceTurnFinish(lastTurn, turnPointsScored));
@@ -496,8 +496,8 @@ public class Umpire : MonoBehaviour, InputObserver {
         var matchInfo = matchState.matchInfos[0];
         // Adverts are shown only between legs while the match is still running, never during a
         // leg.
-        if (AdmobController.IsReadyToShowInterstitialAdvert() && matchInfo.result == ePlayResult.NoResult) {
-            if (matchInfo.LastLeg == null || matchInfo.LastLeg.result != ePlayResult.NoResult) {
+        if (AdmobController.IsReadyToShowInterstitialAdvert() && matchInfo.result == ePlayResult.StillPlaying) {
+            if (matchInfo.LastLeg == null || matchInfo.LastLeg.result != ePlayResult.StillPlaying) {
                 var origTime = Time.timeScale;
                 // Game time is frozen while the advert runs and restored in the callback, so the
                 // wait has to use real time or it would never end.
@@ -534,7 +534,7 @@ public class Umpire : MonoBehaviour, InputObserver {
     }
     public static bool IsMatchFinished(PlayerMatchInfo[] matchInfos) { 
         foreach (var matchinfo in matchInfos) {
-            if (matchinfo.result != ePlayResult.NoResult) { 
+            if (matchinfo.result != ePlayResult.StillPlaying) { 
                 return true;
             }
         }
@@ -580,7 +580,7 @@ public class Umpire : MonoBehaviour, InputObserver {
         if(ActivePlayer == null) {
             return true;
         }
-        if(ActivePlayer.state == PlayerController.eControllerState.PullingBack) {
+        if(ActivePlayer.state == PlayerController.eState.Backswing) {
             return true;
         }
         return false;
@@ -593,6 +593,6 @@ public class Umpire : MonoBehaviour, InputObserver {
     public void tvOS_PadClickDown() { }
     public void tvOS_PadClick() { }
     public void tvOS_PadClickUp() { }
-    public void ActionReplayPlaybackStarted(PritelioActionReplayController controller) { }
-    public void ActionReplayPlaybackFinished(PritelioActionReplayController controller) { }
+    public void ActionReplayPlaybackStarted(BullsiActionReplayController controller) { }
+    public void ActionReplayPlaybackFinished(BullsiActionReplayController controller) { }
 }

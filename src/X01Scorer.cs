@@ -113,7 +113,7 @@ public class X01Scorer : MatchScorer
 	public static int[] PointsScoredForIndividualDarts( PlayerMatchInfo matchInfo )
 	{
 		List<int> totalPointsScoredList = new List<int>();
-		totalPointsScoredList.AddRange( matchInfo.dartsTotalThrown );
+		totalPointsScoredList.AddRange( matchInfo.dartsPointsScored );
 		
 		PlayerSetInfo setInfo = matchInfo.LastSet;
 		if ( setInfo != null )

@@ -416,8 +416,8 @@ public class X01Stats : MatchStats
         StringBuilder info = new StringBuilder( 1024 );
         
         // Report on the set and leg
-        info.AppendFormat( "Set {0} ", 1 + TotalSetsPlayed( matchInfo ) );
-        info.AppendFormat( "Leg {0} - ", 1 + TotalLegsPlayedInLastSet( matchInfo ) );
+        info.AppendFormat( "Set {0} ", 1 + TotalSetsPlayed( new PlayerMatchInfo[] { matchInfo } ) );
+        info.AppendFormat( "Leg {0} - ", 1 + TotalLegsPlayedInLastSet( new PlayerMatchInfo[] { matchInfo } ) );
         info.AppendFormat( "Score = {0}", X01Scorer.Score( matchInfo.LastLeg ) );
         info.AppendFormat( ", Running Score = {0}", X01Scorer.RunningScore(matchInfo.LastLeg ) );
         info.AppendLine();

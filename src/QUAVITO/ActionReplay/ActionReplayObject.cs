@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.IO;
 
-using QUAVITO.Base;
 
 namespace QUAVITO.ActionReplay
 {

@@ -3,6 +3,25 @@ using System.IO;
 
 namespace QUAVITO.ActionReplay {
 	/// <summary>
+	/// Current state of the replay player.
+	/// </summary>
+	public enum eActionReplayPlayerStatus {
+		Playing,
+		Paused,
+		Stopped
+	}
+
+	/// <summary>
+	/// Messages the replay player sends on playback changes.
+	/// </summary>
+	public enum eActionReplayPlayerMsg {
+		StartedPlayback,
+		StoppedPlayback,
+		PausedPlayback,
+		ResumedPlayback
+	}
+
+	/// <summary>
 	/// Plays a recorded sequence by feeding key frame data back to its objects; call InternalUpdate
 	/// every frame to advance it.
 	/// </summary>

@@ -121,6 +121,10 @@ namespace QUAVITO.Monetisation
 								CloudScript.TransferGuestAccount(accountTransferFromId, delegate()
 								{
 									LoginSuccess(playFabResult, LoginType.Facebook, OnCompletion);
+								},
+								delegate(PlayFabError playFabError)
+								{
+									LoginError(playFabError, OnCompletion);
 								});
 							}
 							else

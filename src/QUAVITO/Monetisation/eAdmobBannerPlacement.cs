@@ -1,5 +1,4 @@
 using UnityEngine;
-using QUAVITO.Base;
 using GoogleMobileAds.Api;
 
 

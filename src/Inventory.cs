@@ -1,0 +1,7 @@
+/// <summary>
+/// The catalogue items a player owns.
+/// </summary>
+public interface Inventory
+{
+    bool ownsItemId(string id);
+}

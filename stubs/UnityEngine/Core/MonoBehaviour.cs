@@ -1,0 +1,101 @@
+// Stand-in for the Unity engine: MonoBehaviour, the base of the game's scripts (coroutines, Invoke).
+using System;
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        // Lifecycle state kept by the player loop.
+        internal bool m_Awoken;
+        internal bool m_Started;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return Coroutines.Start(this, routine, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            return StartCoroutine(methodName, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            MethodInfo method = Messages.FindMethod(GetType(), methodName, value != null);
+            if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
+            {
+                Console.WriteLine("Coroutine '" + methodName + "' couldn't be started!");
+                return null;
+            }
+            IEnumerator routine;
+            try
+            {
+                object[] args = method.GetParameters().Length == 1 ? new object[] { value } : null;
+                routine = (IEnumerator)method.Invoke(this, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                Messages.LogException(e.InnerException ?? e);
+                return null;
+            }
+            return Coroutines.Start(this, routine, methodName);
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            Coroutines.Stop(this, c => ReferenceEquals(c.m_Routine, routine));
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            Coroutines.Stop(this, c => ReferenceEquals(c, routine));
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            Coroutines.Stop(this, c => c.m_MethodName == methodName);
+        }
+
+        public void StopAllCoroutines()
+        {
+            Coroutines.Stop(this, c => true);
+        }
+
+        public void Invoke(string methodName, float time)
+        {
+            Invokes.Add(this, methodName, time, -1f);
+        }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            Invokes.Add(this, methodName, time, repeatRate);
+        }
+
+        public void CancelInvoke()
+        {
+            Invokes.Cancel(this, null);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            Invokes.Cancel(this, methodName);
+        }
+
+        public bool IsInvoking()
+        {
+            return Invokes.IsInvoking(this, null);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return Invokes.IsInvoking(this, methodName);
+        }
+
+        public static void print(object message)
+        {
+            Console.WriteLine(message);
+        }
+    }
+}

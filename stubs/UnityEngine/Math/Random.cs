@@ -1,0 +1,52 @@
+// Stand-in for the Unity engine: the global random number generator (one seedable stream).
+using System;
+
+namespace UnityEngine
+{
+    public static class Random
+    {
+        static System.Random s_Stream = new System.Random();
+        static int s_Seed;
+
+        /// <summary>Restarts the stream from seed, so what follows repeats exactly.</summary>
+        public static void InitState(int seed)
+        {
+            s_Seed = seed;
+            s_Stream = new System.Random(seed);
+        }
+
+        /// <summary>The seed last given (setting it restarts the stream, as InitState).</summary>
+        public static int seed
+        {
+            get { return s_Seed; }
+            set { InitState(value); }
+        }
+
+        /// <summary>0..1, both ends included.</summary>
+        public static float value
+        {
+            get { return (float)(s_Stream.Next(0, 16777217) / 16777216.0); }
+        }
+
+        /// <summary>min..max, both ends included (max may be below min).</summary>
+        public static float Range(float min, float max)
+        {
+            return min + (max - min) * value;
+        }
+
+        /// <summary>min..max-1: the top is excluded; min when both are equal; a reversed range
+        /// gives max+1..min.</summary>
+        public static int Range(int min, int max)
+        {
+            if (min == max)
+            {
+                return min;
+            }
+            if (max > min)
+            {
+                return (int)(min + (long)(s_Stream.NextDouble() * ((long)max - min)));
+            }
+            return (int)(min - (long)(s_Stream.NextDouble() * ((long)min - max)));
+        }
+    }
+}
