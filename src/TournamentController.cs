@@ -129,10 +129,6 @@ public class TournamentController : MonoBehaviour
 	// call this when a tournament is finished
 	public void FinishTournament()
 	{
-		// Both saves are dropped so a finished tournament cannot be resumed.
-		PerformSaveAction(SaveAction.ClearAutoSave, false);
-		PerformSaveAction(SaveAction.ClearTournamentSave, true);
-
 		var playerWon = false;
 		// The trophy only counts when the final round was reached and the first match info, taken
 		// here as the player's, is a win.
@@ -146,7 +142,12 @@ public class TournamentController : MonoBehaviour
 
 			playerWon = true;
 		}
-		
+
+		// Both saves are dropped so a finished tournament cannot be resumed; the trophy is counted
+		// first so that this save carries it.
+		PerformSaveAction(SaveAction.ClearAutoSave, false);
+		PerformSaveAction(SaveAction.ClearTournamentSave, true);
+
 		SceneFader.FadeOutAndLoadScene(playerWon ? Bullsi.Scene.UIObject_Achievement : Bullsi.Scene.Carousel);
 		
 		// get rid of ourself
