@@ -87,7 +87,7 @@ public class Dart : MonoBehaviour
 
 		// Set components for action replay
 		BullsiActionReplayObject bullsiScript = this.GetComponent<BullsiActionReplayObject>();
-		bullsiScript.identifier = this.name;
+		bullsiScript.identifier = this.GetInstanceID().ToString();
     }
 
     /// <summary>
@@ -594,12 +594,14 @@ public class Dart : MonoBehaviour
     void PlayBarrelClashSFX(float volume)
     {
         barrelClashSource.pitch = UnityEngine.Random.Range(0.9f, 1.1f);
+        barrelClashSource.volume = volume;
         barrelClashSource.Play();
     }
 
     void PlayFlightClashSFX(float volume)
     {
         flightClashSource.pitch = UnityEngine.Random.Range(0.9f, 1.1f);
+        flightClashSource.volume = volume;
         flightClashSource.Play();
     }
     #endregion 

@@ -7,7 +7,7 @@ public class TournamentConfig : ScriptableObject
 	[Tooltip("Whether the tournament can be saved and continued later")]
 	public bool persistent;
 	/// <summary>
-	/// Only used when saving is enabled; Invalid skips the online round progress update.
+	/// Only used when saving is enabled; INVALID skips the online round progress update.
 	/// </summary>
 	[Tooltip("A unique key used to save the tournament")]
 	public Bullsi.Tournament persistenceIdentifier;
@@ -16,7 +16,7 @@ public class TournamentConfig : ScriptableObject
 	public string tournamentName;
 	public Bullsi.Scene scene;
 	/// <summary>
-	/// Invalid means no trophy is awarded when the tournament ends.
+	/// NoTrophy means no trophy is awarded when the tournament ends.
 	/// </summary>
 	public Bullsi.Trophy trophy;
 	public MatchConfig[] matchConfigs;

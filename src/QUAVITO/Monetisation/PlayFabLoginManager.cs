@@ -191,6 +191,7 @@ namespace QUAVITO.Monetisation
 		{
 			Debug.Log("Logging in with Google...");
             Debug.Log("(Google login not implemented yet)");
+			if (OnCompletion != null) OnCompletion(false);
         }
 		
 		public static void Logout()

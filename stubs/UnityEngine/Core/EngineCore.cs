@@ -17,6 +17,14 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            // As when the application quits: live objects get OnDisable and OnDestroy first.
+            foreach (GameObject go in gameObjects.ToArray())
+            {
+                if (!go.m_Destroyed && !go.IsAsset && go.transform.m_Parent == null)
+                {
+                    DestroyGameObject(go);
+                }
+            }
             foreach (GameObject go in gameObjects)
             {
                 go.m_Destroyed = true;

@@ -26,9 +26,9 @@ namespace UnityEngine
             set { frameTime = value > 0f ? value : 1f / 60f; }
         }
 
-        /// <summary>Destroys every object without messages and clears scenes, scene builders, assets,
-        /// time, coroutines, Invoke timers and posted actions, and the other parts' state; the active
-        /// scene becomes an empty "Untitled".</summary>
+        /// <summary>Destroys every object (live ones get OnDisable and OnDestroy, as at quit) and
+        /// clears scenes, scene builders, assets, time, coroutines, Invoke timers and posted actions,
+        /// and the other parts' state; the active scene becomes an empty "Untitled".</summary>
         public static void Reset()
         {
             EngineCore.Reset();
