@@ -194,14 +194,14 @@ public class CarouselController : MonoBehaviour
             {
                 var menuItem = gameObject.GetComponent<CarouselItem>().menuItem;
                 return (menuItem == MenuItem.ProPlayerMenu || menuItem == MenuItem.GuestPlayerMenu);
-            });
+            }, false);
             newStackOrder.Add(profilesStage);
 
             var targetStage = carouselStages[1];
             targetStage.SelectChildByFunction((gameObject, childIndex) =>
             {
                 return gameObject.GetComponent<CarouselItem>().menuItem == targetMenuItem;
-            });
+            }, false);
             newStackOrder.Add(targetStage);
         }
         else if (SceneFader.PreviousSceneName() == Scene.HowToPlay.GetStringValue())
@@ -210,14 +210,15 @@ public class CarouselController : MonoBehaviour
             moreStage.SelectChildByFunction((gameObject, childIndex) =>
                 {
                     return gameObject.GetComponent<CarouselItem>().menuItem == MenuItem.Games;
-                });
+                }, false);
 
             var gameMatchStage = carouselStages[3];
             gameMatchStage.SelectChildByFunction((gameObject, childIndex) =>
             {
                 return gameObject.GetComponent<CarouselItem>().menuItem == MenuItem.HowToPlay;
-            });
+            }, false);
 
+            newStackOrder.Add(moreStage);
             newStackOrder.Add(gameMatchStage);
         }
         else
@@ -289,6 +290,7 @@ public class CarouselController : MonoBehaviour
         var item = child.GetComponent<CarouselItem>();
         ConfigureUIWithItem(item);
         ShowUI();
+        item.OnSelect();
 
         if (newItemIDs.Contains(item.menuItem))
         {
@@ -360,7 +362,7 @@ public class CarouselController : MonoBehaviour
         foreach (var carousel in carouselStages)
         {
             itemIndex = 0;
-            foreach (Transform child in carousel.transform)
+            foreach (GameObject child in carousel.Children)
             {
                 var productDetails = child.GetComponent<ProductDetails>();
                 if (productDetails != null && productDetails.productID == productID)
@@ -407,6 +409,8 @@ public class CarouselController : MonoBehaviour
         }
         else
         {
+            currentPanel = null;
+
             // The panel might be set in the individual item, look for it
             // First look for an item panel
             var productDetails = item.GetComponent<ProductDetails>();
@@ -514,6 +518,17 @@ public class CarouselController : MonoBehaviour
 
     private void Feed_NewStoryAvailable(object sender, EventArgs e)
     {
+        // No news flash until the game has been installed a while
+        if ((DateTime.UtcNow - FirstRunDate.ToUniversalTime()).TotalSeconds < MinIntervalBeforeFirstNewsFlash)
+        {
+            return;
+        }
+
+        if (!newItemIDs.Contains(MenuItem.News))
+        {
+            newItemIDs.Add(MenuItem.News);
+            newButton.Configure(newItemIDs.Count);
+        }
     }
 
     #region UI Event responses

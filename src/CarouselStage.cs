@@ -176,6 +176,11 @@ public class CarouselStage : MonoBehaviour, InputObserver {
 	float ShortestDistanceToChildIndex(int childIndex, float startingPos) {
 		int numChildren = this.Children.Length;
 
+		// A stage that does not repeat its children has no wrap-around path.
+		if (!shouldRepeatChildren) {
+			return childIndex - scrollPosition;
+		}
+
 		float  distSimple;
 		float distRepeat;
 		// This compares the wrap-around path with the direct one and returns the signed distance

@@ -11,12 +11,6 @@ public class CarouselUI : MonoBehaviour, IDragHandler, IMoveHandler, IBeginDragH
 	
 	public void OnMove(AxisEventData eventData)
 	{
-		// Only moves with a zero move vector are handled; any nonzero vector returns at once.
-		if(eventData.moveVector.sqrMagnitude > 0)
-		{
-			return;
-		}
-		
 		if(eventData.moveDir == MoveDirection.Left)
 		{
 			carouselController.PrevItemButtonPushed();

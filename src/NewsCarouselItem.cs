@@ -68,7 +68,7 @@ public class NewsCarouselItem : CarouselItem {
 	/// Marking as read only when the feed is Ready keeps an offline or loading tap from hiding a
 	/// story that was never shown.
 	/// </summary>
-	public void OnSelect() {
+	public override void OnSelect() {
 		if (feedChecker.status == FeedCheckerStatus.Ready) {
 			feedChecker.LastReadStoryDate = System.DateTime.Now;
 		}
