@@ -85,7 +85,7 @@ private static Dictionary<string, string> assetPaths = new Dictionary<string, st
         { "DartFlightStandardGreen", "Flights/PlayerDefault/standard_green_flight"},
         { "DartFlightStandardPurple", "Flights/PlayerDefault/standard_purple_flight"},
         { "DartFlightStandardYellow", "Flights/PlayerDefault/standard_yellow_flight"},
-        { "DartFlightBdoIcon", "Flights/General/bdo_icon_flight"},
+        { "DartFlightTelrirexIcon", "Flights/General/bdo_icon_flight"},
     };
     public static string AssetPath(this DartFlight enumValue)
     {

@@ -106,9 +106,8 @@ public class Player_Test : MonoBehaviour
 				isFlightOver = true;
 			}
 			
-			// Time.deltaTime is one frame's time, but each pass waits 0.1 seconds, so the limit
-			// runs out slower than 2 real seconds.
-			flightTimeLimit -= Time.deltaTime;
+			// Each pass waits 0.1 seconds, so the limit counts down by that much.
+			flightTimeLimit -= 0.1f;
 			if (flightTimeLimit <= 0)
 			{
 				Debug.LogWarning( "Flight time limit expired" );

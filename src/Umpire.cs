@@ -270,9 +270,8 @@ public class Umpire : MonoBehaviour, InputObserver {
             if (ActivePlayer.ActiveDart.HasHitDartboard()) {
                 isFlightOver = true;
             }
-            // Time.deltaTime is only one frame's time while each loop waits 0.1 seconds, so the
-            // limit counts down more slowly than real time.
-            flightTimeLimit -= Time.deltaTime;
+            // Each pass waits 0.1 seconds, so the limit counts down by that much.
+            flightTimeLimit -= 0.1f;
             if (flightTimeLimit <= 0.0f) {
                 Debug.LogWarning("Flight time limit expired");
                 isFlightOver = true;

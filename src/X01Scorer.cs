@@ -119,7 +119,7 @@ public class X01Scorer : MatchScorer
 		if ( setInfo != null )
 		{
 			// Add darts thrown from sets
-			for ( int index = 0; index < setInfo.dartsTotalThrown.Count; index++ )
+			for ( int index = 0; index < setInfo.dartsPointsScored.Count; index++ )
 			{
 				if ( index >= totalPointsScoredList.Count )
 				{
@@ -132,7 +132,7 @@ public class X01Scorer : MatchScorer
 			if ( legInfo != null )
 			{
 				// Add darts thrown from legs
-				for ( int index = 0; index < legInfo.dartsTotalThrown.Count; index++ )
+				for ( int index = 0; index < legInfo.dartsPointsScored.Count; index++ )
 				{
 					if ( index >= totalPointsScoredList.Count )
 					{

@@ -116,4 +116,19 @@ public class ScoringTests
         match.FinishSet();
         Assert.Equal(new float[] { 38f, 20f, 12.5f }, X01Stats.IndividualDartsAverage(match));
     }
+
+    [Fact]
+    public void ABustTurnAddsNoPointsToAnyDart()
+    {
+        var match = new PlayerMatchInfo();
+        match.AddSet();
+        var leg = new PlayerLegInfo(10);
+        match.LastSet.AddLeg(leg);
+        leg.AddTurn(Bullsi.GameRules.X01);
+        Throw(leg.LastTurn, "D5", "T20");
+        leg.AddTurn(Bullsi.GameRules.X01);
+        Throw(leg.LastTurn, "D5", "S2");
+
+        Assert.Equal(new int[] { 2 }, X01Scorer.PointsScoredForIndividualDarts(match));
+    }
 }

@@ -73,7 +73,8 @@ namespace UnityEngine
 
         /// <summary>Moves every non-kinematic body by its velocity (gravity added first) and sends
         /// OnCollisionEnter / OnTriggerEnter for the first step in which one of its colliders'
-        /// swept box meets another collider. No rotation, no bounce.</summary>
+        /// swept box meets another collider; a body that meets a solid collider is put where it
+        /// first touched. No rotation, no bounce.</summary>
         static partial void StepPhysics(float deltaTime)
         {
             List<Rigidbody> bodies = new List<Rigidbody>();
@@ -128,6 +129,7 @@ namespace UnityEngine
                     }
                 }
 
+                Vector3 before = body.transform.position;
                 body.transform.position += delta;
 
                 if (!body.detectCollisions)
@@ -165,8 +167,15 @@ namespace UnityEngine
                 }
 
                 contacts.Sort((a, b) => a.time.CompareTo(b.time));
+                bool placed = false;
                 foreach (Contact contact in contacts)
                 {
+                    // As continuous collision does, the body stops where it first meets a solid collider.
+                    if (!contact.trigger && !placed && body != null)
+                    {
+                        body.transform.position = before + delta * contact.time;
+                        placed = true;
+                    }
                     SendContact(body, contact);
                 }
             }
