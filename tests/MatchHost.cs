@@ -67,7 +67,10 @@ public static class MatchHost
     public static void PlayerPrefabs()
     {
         GameObject cpu = Host.CreatePrefab("Prefabs/CPU Player");
-        cpu.AddComponent<Animator>();
+        // The swing clips send their events this long after their triggers.
+        Animator animator = cpu.AddComponent<Animator>();
+        Host.AddAnimationEvent(animator, "BackSwing", 0.3f, "BackSwingAnimFinished");
+        Host.AddAnimationEvent(animator, "ForwardSwing", 0.2f, "ForwardSwingAnimFinished");
         cpu.AddComponent<CPUPlayerAI>();
         Arm(cpu.AddComponent<CPUPlayerController>());
         cpu.transform.position = new Vector3(10f, -10f, -200f);
@@ -87,19 +90,6 @@ public static class MatchHost
         player.upperarm = Child(player.transform, "Upperarm").gameObject;
         player.forearm = Child(player.upperarm.transform, "Forearm").gameObject;
         player.hand = Child(player.forearm.transform, "Hand").gameObject;
-    }
-
-    /// <summary>The CPU's swing clips send their events this long after their triggers.</summary>
-    public static void SwingEvents(GameController game)
-    {
-        foreach (PlayerController player in game.players)
-        {
-            if (!(player is CPUPlayerController))
-                continue;
-            Animator animator = player.GetComponent<Animator>();
-            Host.AddAnimationEvent(animator, "BackSwing", 0.3f, "BackSwingAnimFinished");
-            Host.AddAnimationEvent(animator, "ForwardSwing", 0.2f, "ForwardSwingAnimFinished");
-        }
     }
 
     static Transform Child(Transform parent, string name)
@@ -295,7 +285,6 @@ public static class MatchHost
         inputObj.SetActive(true);
         gameObj.SetActive(true);
         umpireObj.SetActive(true);
-        SwingEvents(game);
         return game;
     }
 }

@@ -39,7 +39,14 @@ namespace UnityEngine
         }
 
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        internal readonly Dictionary<string, List<KeyValuePair<float, string>>> eventTable = new Dictionary<string, List<KeyValuePair<float, string>>>();
+        /// <summary>The event table, an object of its own so that copies made by Instantiate share it,
+        /// as copies of an animator share Unity's controller asset.</summary>
+        internal class EventTable : Object
+        {
+            internal readonly Dictionary<string, List<KeyValuePair<float, string>>> events = new Dictionary<string, List<KeyValuePair<float, string>>>();
+        }
+
+        internal EventTable eventTable = new EventTable();
         readonly List<PendingEvent> pending = new List<PendingEvent>();
         string stateName;
         float stateTime;
@@ -51,7 +58,7 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             parameters[name] = true;
-            if (eventTable.ContainsKey(name))
+            if (eventTable.events.ContainsKey(name))
             {
                 // A transition on this trigger consumes it.
                 parameters[name] = false;
@@ -102,7 +109,7 @@ namespace UnityEngine
             this.stateName = stateName;
             stateLength = DefaultStateLength;
             List<KeyValuePair<float, string>> events;
-            if (eventTable.TryGetValue(stateName, out events) && events.Count > 0)
+            if (eventTable.events.TryGetValue(stateName, out events) && events.Count > 0)
             {
                 stateLength = Mathf.Max(events[0].Key, 0f);
             }
@@ -122,7 +129,7 @@ namespace UnityEngine
         void Schedule(string triggerOrState)
         {
             List<KeyValuePair<float, string>> events;
-            if (!eventTable.TryGetValue(triggerOrState, out events))
+            if (!eventTable.events.TryGetValue(triggerOrState, out events))
             {
                 return;
             }
@@ -171,10 +178,10 @@ namespace UnityEngine
         public static void AddAnimationEvent(Animator animator, string triggerOrState, float seconds, string eventMethod)
         {
             List<KeyValuePair<float, string>> events;
-            if (!animator.eventTable.TryGetValue(triggerOrState, out events))
+            if (!animator.eventTable.events.TryGetValue(triggerOrState, out events))
             {
                 events = new List<KeyValuePair<float, string>>();
-                animator.eventTable[triggerOrState] = events;
+                animator.eventTable.events[triggerOrState] = events;
             }
             events.Add(new KeyValuePair<float, string>(seconds, eventMethod));
         }
