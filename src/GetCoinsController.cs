@@ -48,9 +48,23 @@ public class GetCoinsController : MonoBehaviour {
 	}
 
 	void OnEnable() {
+		SupersonicEvents.onRewardedVideoAdOpenedEvent += OnRewardedVideoAdOpenedEvent;
+		SupersonicEvents.onRewardedVideoAdRewardedEvent += OnRewardedVideoAdRewardedEvent;
+		SupersonicEvents.onRewardedVideoAdClosedEvent += OnRewardedVideoAdClosedEvent;
+		SupersonicEvents.onOfferwallOpenedEvent += OnOfferwallOpenedEvent;
+		SupersonicEvents.onOfferwallClosedEvent += OnOfferwallClosedEvent;
+		SupersonicEvents.onOfferwallShowFailEvent += OnOfferwallShowFailEvent;
+		SupersonicEvents.onOfferwallAdCreditedEvent += OnOfferwallAdCreditedEvent;
 	}
 	
 	void OnDisable() {
+		SupersonicEvents.onRewardedVideoAdOpenedEvent -= OnRewardedVideoAdOpenedEvent;
+		SupersonicEvents.onRewardedVideoAdRewardedEvent -= OnRewardedVideoAdRewardedEvent;
+		SupersonicEvents.onRewardedVideoAdClosedEvent -= OnRewardedVideoAdClosedEvent;
+		SupersonicEvents.onOfferwallOpenedEvent -= OnOfferwallOpenedEvent;
+		SupersonicEvents.onOfferwallClosedEvent -= OnOfferwallClosedEvent;
+		SupersonicEvents.onOfferwallShowFailEvent -= OnOfferwallShowFailEvent;
+		SupersonicEvents.onOfferwallAdCreditedEvent -= OnOfferwallAdCreditedEvent;
 	}
 	
 	void OnApplicationPause(bool pauseStatus) {

@@ -49,6 +49,9 @@ public class LoadingAppController : MonoBehaviour {
 		PlayFabCoinsValidator.Init();
 		PlayFabLoginManager.Init("PLAYFAB_TITLE_ID");
 
+		// Init Supersonic, whose rewarded videos and offer wall pay coins through the validator
+		SupersonicAssistant.Init(PritelioTools.supersonic_appID);
+
 		// Init rest of the services
 		InitDelegate fbInitDelegate = delegate () {
 			FB.ActivateApp();

@@ -188,7 +188,7 @@ public class UIObject_Test : MonoBehaviour, InputObserver
         // Button 0 is the first button label, "Contact Us".
         if (buttonIndex == 0)
         {
-          EmailComposer.ComposeHelpEmail("There was a problem issuing my coins\n\n", String.Empty);
+          EmailComposer.ComposeHelpEmail(String.Empty, "There was a problem issuing my coins\n\n");
         }
       }, true);
   }

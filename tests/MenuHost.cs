@@ -60,6 +60,7 @@ static class MenuHost
         PlayFabStandIn.Reset();
         FBStandIn.Reset();
         PlayFabLoginManager.Init("MENUS");
+        Prime31.GoogleIABStandIn.Reset();
         ProfileManager.currentProfile = null;
 
         GameObject fader = Host.CreatePrefab("Prefabs/Scene Fader");
@@ -75,6 +76,7 @@ static class MenuHost
         Host.RegisterScene(Scene.HowToPlay.GetStringValue(), BuildHowToPlay);
         foreach (Bullsi.Scene alert in new[] { Scene.UIObject_Login, Scene.UIObject_AlertBox, Scene.UIObject_WarningAlertBox, Scene.UIObject_RewardAlertBox })
             Host.RegisterScene(alert.GetStringValue(), () => BuildAlert(alert));
+        Host.RegisterScene(Scene.UIObject_GetCoins.GetStringValue(), BuildGetCoins);
     }
 
     public static T Add<T>(GameObject parent, string name) where T : Component
@@ -223,6 +225,20 @@ static class MenuHost
         controller.mediaPlayer.m_strFileName = "how_to_play.mp4";
         controller.instructionAnimator = go.AddComponent<Animator>();
         controller.finishButton = Add<Button>(go, "Finish");
+        go.SetActive(true);
+    }
+
+    static void BuildGetCoins()
+    {
+        var go = new GameObject("Get Coins");
+        go.SetActive(false);
+        GetCoinsController coins = go.AddComponent<GetCoinsController>();
+        coins.busyLabel = Label(go);
+        coins.busyPanel = coins.busyLabel.gameObject;
+        coins.purchaseBusyLabel = Label(go);
+        coins.purchaseBusyPanel = coins.purchaseBusyLabel.gameObject;
+        coins.templatePurchaseCell = Add<GetCoinsCell>(go, "Cell");
+        coins.templatePurchaseCell.banner = new GameObject("Banner");
         go.SetActive(true);
     }
 

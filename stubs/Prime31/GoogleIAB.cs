@@ -136,5 +136,12 @@ namespace Prime31
         {
             GoogleIAB.completeNextPurchase = complete;
         }
+
+        /// <summary>Back to the start: nothing owned, purchases fail as unpaid.</summary>
+        public static void Reset()
+        {
+            GoogleIAB.completeNextPurchase = false;
+            GoogleIAB.purchases.Clear();
+        }
     }
 }

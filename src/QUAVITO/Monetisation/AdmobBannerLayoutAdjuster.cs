@@ -36,6 +36,8 @@ namespace QUAVITO.Monetisation
 			{
 				transform.anchorMin = new Vector2(0,0);
 				transform.anchorMax = new Vector2(1,1);
+				transform.offsetMin = new Vector2(0,0);
+				transform.offsetMax = new Vector2(0,0);
 				return;
 			}
 			

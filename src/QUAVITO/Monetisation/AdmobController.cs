@@ -225,10 +225,8 @@ namespace QUAVITO.Monetisation
 				// are next enabled.
 				bannerPlacement = value;
 				
-				if (!isBannerAdsEnabled) {return;}
-				
-				if (bannerView == null) {return;}
-				
+				// With banners off or none made, only the adjusters below are told.
+				if (isBannerAdsEnabled && bannerView != null)
 				switch (bannerPlacement)
 				{
 					case eAdmobBannerPlacement.Hidden:
@@ -246,8 +244,8 @@ namespace QUAVITO.Monetisation
 				}
 				
 				
-				// Every adjuster in the scene re-layouts after any placement change on a live
-				// banner.
+				// Every adjuster in the scene re-layouts after any placement change, and after
+				// banners are turned on or off.
 				var layoutAdjusters = FindObjectsOfType<AdmobBannerLayoutAdjuster>();
 				
 				foreach (var adjuster in layoutAdjusters)

@@ -214,6 +214,7 @@ namespace QUAVITO.Monetisation
             const PlayFabErrorCode authTokenExpiredErrorCode = PlayFabErrorCode.NotAuthenticated;
             if (error.Error == receiptAlreadyUsedErrorCode)
             {
+                ticketQueue.DiscardTicket(error.CustomData as PlayFabTicket);
                 return;
             }
 
@@ -239,7 +240,7 @@ namespace QUAVITO.Monetisation
                     {
                         if (buttonIndex == 0)
                         { // first button ("Contact")
-                            EmailComposer.ComposeHelpEmail("There was a problem issuing my coins" + "\n\n", string.Empty);
+                            EmailComposer.ComposeHelpEmail(string.Empty, "There was a problem issuing my coins" + "\n\n");
                         }
                     };
                     AlertBox.ShowError(title, body, contactButtonTitle, cancelButtonTitle, HandleButtonPress);
