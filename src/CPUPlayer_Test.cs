@@ -24,6 +24,7 @@ public class CPUPlayer_Test : MonoBehaviour
     profile.nickname = "The Comet";
     profile.surname = "Rivers";
     player.profile = profile;
+    player.CreateDarts(profile.darts);
     StartCoroutine(TurnLoop());
   }
 
@@ -65,7 +66,7 @@ public class CPUPlayer_Test : MonoBehaviour
         player.CollectDartsFromDartboard();
 
         // did player win?
-        legIsFinished = (X01Scorer.Score(player.matchInfo.LastLeg) == 0);
+        legIsFinished = (X01Scorer.RunningScore(player.matchInfo.LastLeg) == 0);
       }
       while (!legIsFinished);
     }

@@ -142,17 +142,14 @@ public class CPU_AI_Configurator : MonoBehaviour
         // finish turn
         matchInfo.LastLeg.FinishTurn(Bullsi.GameRules.X01);
       }
-
-      // finish leg, allowing a new leg to be added on the next iteration
-      matchInfo.LastSet.FinishLeg();
     }
     while (totalThrowsThusFar < totalShots);
 
+    // debug label output, while the summary's set and leg are still open
+    OutputSummary(matchInfo);
+
     // done
     matchInfo.FinishSet();
-
-    // debug label output
-    OutputSummary(matchInfo);
   }
 
   /////////////////////////////////////////////////////////////////////
@@ -224,13 +221,13 @@ public class CPU_AI_Configurator : MonoBehaviour
     }
     while (!gameIsFinished);
 
+    // debug label output, while the summary's set and leg are still open
+    OutputSummary(matchInfo);
+
     // done
     matchInfo.LastLeg.result = ePlayResult.Winner;
     matchInfo.LastSet.FinishLeg();
     matchInfo.FinishSet();
-
-    // debug label output
-    OutputSummary(matchInfo);
   }
 
   #endregion

@@ -32,6 +32,8 @@ public class GameUI_Test : MonoBehaviour {
 	private void SetupMatchState() {
 
 		matchState = new MatchState();
+		matchState.profiles = new List<Profile>();
+		matchState.gameRules = GameRules.X01;
 			
 		matchState.matchName = "X01 Test Match";
 		matchState.startingScore = 501;
@@ -92,8 +94,6 @@ public class GameUI_Test : MonoBehaviour {
 
 						PlayerMatchInfo matchInfo = matchInfos[activePlayerIndex];
 
-						// The turn is added with matchState.gameRules, but the UI and FinishTurn
-						// use GameRules.X01.
 						matchInfo.LastLeg.AddTurn(matchState.gameRules);
 
 						PlayerTurnInfo turnInfo = matchInfo.LastTurn;

@@ -18,6 +18,8 @@ public class MC_Test : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		// The inspector cannot set the player's profile (an interface), and the MC reads its name.
+		player.profile = LocalProfile.CreatePlayer1();
 		StartCoroutine(TestMC());
 	}
 

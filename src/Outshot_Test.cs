@@ -113,6 +113,7 @@ public class Outshot_Test : MonoBehaviour
 		matchInfo.LastSet.AddLeg( legInfo );
 
 		int labelIndex = 0;
+		int runningScore;
 		
 		do 
 		{
@@ -138,6 +139,7 @@ public class Outshot_Test : MonoBehaviour
 				text += ScoreFormatter.NumberDescription( throwInfo.numberHit ) + ", ";
 			}
 			
+			runningScore = X01Scorer.RunningScore( legInfo );
 			legInfo.FinishTurn( Bullsi.GameRules.X01 );
 			text += "Leg Score = " + X01Scorer.Score( legInfo );
 			
@@ -157,10 +159,9 @@ public class Outshot_Test : MonoBehaviour
 			
 			label.SetText( text );
 			
-			// Ends when RunningScore returns -1; the loop relies on the scorer reporting that
-			// value once the leg is over, otherwise it never stops.
+			// Ends on the turn that busts or checks out, read before FinishTurn closes it.
 			++labelIndex;
-		} while (X01Scorer.RunningScore( legInfo ) != -1);
+		} while (runningScore > 0);
 	}
 
 	void TestOutshots3() // In-leg outshot test
@@ -171,6 +172,7 @@ public class Outshot_Test : MonoBehaviour
 		matchInfo.LastSet.AddLeg( legInfo );
 		
 		int labelIndex = 0;
+		int runningScore;
 		
 		do 
 		{
@@ -229,11 +231,12 @@ public class Outshot_Test : MonoBehaviour
 				++labelIndex;
 			}
 			
+			runningScore = X01Scorer.RunningScore( legInfo );
 			legInfo.FinishTurn( Bullsi.GameRules.X01 );
 			// Leaves a blank row between turns.
 			++labelIndex;
 			
-		} while (X01Scorer.RunningScore( legInfo ) != -1);
+		} while (runningScore > 0);
 
 		matchInfo.LastSet.FinishLeg();
 		matchInfo.FinishSet();

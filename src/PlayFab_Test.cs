@@ -49,22 +49,22 @@ public class PlayFab_Test : MonoBehaviour
 
 	public void AutoLoginButtonPushed()
 	{
-		PlayFabLoginManager.AutoLogin();
+		PlayFabLoginManager.AutoLogin(OnPlayFabLoginEvent);
 	}
 	
 	public void LocalLoginButtonPushed()
 	{
-		PlayFabLoginManager.LoginWithDeviceID();
+		PlayFabLoginManager.LoginWithDeviceID(OnPlayFabLoginEvent);
 	}
 	
 	public void FacebookLoginButtonPushed()
 	{
-		PlayFabLoginManager.LoginWithFacebook();
+		PlayFabLoginManager.LoginWithFacebook(OnPlayFabLoginEvent);
 	}
 
 	public void GoogleAccountLoginButtonPushed()
 	{
-		PlayFabLoginManager.LoginWithGoogle();
+		PlayFabLoginManager.LoginWithGoogle(OnPlayFabLoginEvent);
 	}
 	
 	public void LogoutButtonPushed()
@@ -72,9 +72,11 @@ public class PlayFab_Test : MonoBehaviour
 		PlayFabLoginManager.Logout();
 	}
 	
-	private void OnPlayFabLoginEvent()
+	private void OnPlayFabLoginEvent(bool success)
 	{
 		// Ad setup runs only after a successful login.
+		if (!success)
+			return;
 		SupersonicAssistant.Init( "YOUR_SUPERSONIC_APP_KEY" );
 
 		foreach (GameObject button in loginButtons)

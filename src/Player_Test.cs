@@ -62,7 +62,7 @@ public class Player_Test : MonoBehaviour
 					// A turn ends after three darts or when the leg reaches exactly 0, whichever
 					// happens first.
 					turnIsFinished = MatchStats.TotalDartsThrown( player.matchInfo.LastTurn ) >= 3;
-					legIsFinished = (X01Scorer.Score( player.matchInfo.LastLeg ) == 0);
+					legIsFinished = (X01Scorer.RunningScore( player.matchInfo.LastLeg ) == 0);
 				}
 				
 				// Pause to show where the darts landed before they are collected; Submit skips it.

@@ -208,6 +208,40 @@ public static class MatchHost
         return tc;
     }
 
+    /// <summary>The dartboard (tagged, facing the thrower) and the floor below it.</summary>
+    public static DartboardController Board()
+    {
+        GameObject board = new GameObject("Dartboard");
+        board.tag = "Dartboard";
+        board.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        board.AddComponent<BoxCollider>().size = new Vector3(45.1f, 45.1f, 3.8f);
+        GameObject floor = new GameObject("Floor");
+        floor.tag = "Floor";
+        floor.transform.position = new Vector3(0f, -120f, -120f);
+        floor.AddComponent<BoxCollider>().size = new Vector3(400f, 2f, 300f);
+        return board.AddComponent<DartboardController>();
+    }
+
+    /// <summary>The MC with its three labels, inactive (the GameController wakes it).</summary>
+    public static MC Mc()
+    {
+        GameObject mcObj = new GameObject("MC");
+        mcObj.SetActive(false);
+        MC mc = mcObj.AddComponent<MC>();
+        MCLabel[] labels = new MCLabel[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject label = Child(mcObj.transform, "MC Label").gameObject;
+            label.AddComponent<Animator>();
+            labels[i] = label.AddComponent<MCLabel>();
+            labels[i].text = label.AddComponent<Text>();
+        }
+        mc.generalLabel = labels[0];
+        mc.bigLabel = labels[1];
+        mc.scoreLabel = labels[2];
+        return mc;
+    }
+
     /// <summary>The match scene: dartboard, floor, cameras, MC, action replay, input, umpire and the
     /// GameController with its views. The prefabs, UI scenes and tournament must be there first.</summary>
     public static GameController MatchScene()
@@ -216,15 +250,7 @@ public static class MatchHost
         Physics.gravity = Gravity;
         new GameObject("EventSystem").AddComponent<EventSystem>();
 
-        GameObject board = new GameObject("Dartboard");
-        board.tag = "Dartboard";
-        board.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-        board.AddComponent<BoxCollider>().size = new Vector3(45.1f, 45.1f, 3.8f);
-        DartboardController dartboard = board.AddComponent<DartboardController>();
-        GameObject floor = new GameObject("Floor");
-        floor.tag = "Floor";
-        floor.transform.position = new Vector3(0f, -120f, -120f);
-        floor.AddComponent<BoxCollider>().size = new Vector3(400f, 2f, 300f);
+        DartboardController dartboard = Board();
 
         GameObject fp = new GameObject("First Person Camera");
         fp.tag = "FirstPersonCamera";
@@ -241,20 +267,7 @@ public static class MatchHost
         closeObj.AddComponent<Camera>();
         CloseUpCamera closeUp = closeObj.AddComponent<CloseUpCamera>();
 
-        GameObject mcObj = new GameObject("MC");
-        mcObj.SetActive(false);
-        MC mc = mcObj.AddComponent<MC>();
-        MCLabel[] labels = new MCLabel[3];
-        for (int i = 0; i < 3; i++)
-        {
-            GameObject label = Child(mcObj.transform, "MC Label").gameObject;
-            label.AddComponent<Animator>();
-            labels[i] = label.AddComponent<MCLabel>();
-            labels[i].text = label.AddComponent<Text>();
-        }
-        mc.generalLabel = labels[0];
-        mc.bigLabel = labels[1];
-        mc.scoreLabel = labels[2];
+        MC mc = Mc();
 
         BullsiActionReplayController ar = new GameObject("Action Replay").AddComponent<BullsiActionReplayController>();
         GameObject inputObj = new GameObject("Input Controller");
