@@ -19,51 +19,15 @@ public class ActionReplayTests
     BullsiActionReplayController ar;
     Transform hand;
 
-    // The board faces the thrower (its forward is -z), as in the match scene; darts are placeholders
-    // holding what Dart.cs and DartBuilder.cs look up.
+    // The match scene's board and placeholder darts.
     public ActionReplayTests()
     {
         Host.Reset();
-        board = new GameObject("Dartboard").AddComponent<DartboardController>();
-        board.gameObject.tag = "Dartboard";
-        board.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-        board.gameObject.AddComponent<BoxCollider>().size = new Vector3(45.1f, 45.1f, 3.8f);
+        board = MatchHost.Board();
+        MatchHost.DartPrefabs();
         ar = new GameObject("ActionReplay").AddComponent<BullsiActionReplayController>();
         hand = new GameObject("Hand").transform;
         hand.position = new Vector3(0f, 0f, -100f);
-
-        GameObject barrel = Part(DartBarrelExtension.AssetPath(Bullsi.DartBarrel.AluminiumStandard), "Barrel", 4f, 0f);
-        GameObject tip = new GameObject("Tip");
-        tip.transform.SetParent(barrel.transform, false);
-        tip.tag = "Tip";
-        tip.transform.localPosition = new Vector3(0f, 0f, 2f);
-        Capsule(tip, 2f, 1f);
-        Part(DartShaftExtension.AssetPath(Bullsi.DartShaft.BlackMetal), "Untagged", 3f, 0f);
-        Part(DartFlightExtension.AssetPath(Bullsi.DartFlight.QUAVITO), "Flight", 3f, 0f);
-
-        GameObject dart = Host.CreatePrefab("Prefabs/Dart");
-        dart.AddComponent<Rigidbody>();
-        dart.AddComponent<BullsiActionReplayObject>();
-        foreach (string clip in new[] { "board_hit", "wire_hit", "barrel_clash", "flight_clash" })
-            dart.AddComponent<AudioSource>().clip = AudioClip.Create(clip, 100, 1, 100, false);
-        dart.AddComponent<Dart>();
-    }
-
-    static GameObject Part(string path, string tag, float length, float centre)
-    {
-        GameObject part = Host.CreatePrefab(path);
-        part.tag = tag;
-        Capsule(part, length, centre);
-        return part;
-    }
-
-    static void Capsule(GameObject part, float length, float centre)
-    {
-        CapsuleCollider capsule = part.AddComponent<CapsuleCollider>();
-        capsule.direction = 2;
-        capsule.height = length;
-        capsule.radius = 0.2f;
-        capsule.center = new Vector3(0f, 0f, centre);
     }
 
     Dart NewDart()
