@@ -42,21 +42,5 @@ namespace PlayFab
             }
             return text.ToString();
         }
-
-        public string GenerateErrorReport()
-        {
-            StringBuilder report = new StringBuilder(ErrorMessage);
-            if (ErrorDetails != null)
-            {
-                foreach (KeyValuePair<string, List<string>> pair in ErrorDetails)
-                {
-                    foreach (string message in pair.Value)
-                    {
-                        report.Append('\n').Append(pair.Key).Append(": ").Append(message);
-                    }
-                }
-            }
-            return report.ToString();
-        }
     }
 }

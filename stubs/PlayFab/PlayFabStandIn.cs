@@ -1,5 +1,5 @@
 // Stand-in for the PlayFab service: calls for a host or a test only (the real SDK has none of these),
-// to set up the title's catalogue, currency and title data, forget the in-memory title, or make a CloudScript function fail.
+// to set up the title's catalogue and currency, forget the in-memory title, or make a CloudScript function fail.
 using System;
 using PlayFab.Internal;
 
@@ -38,20 +38,6 @@ namespace PlayFab
                 throw new ArgumentException("PlayFabStandIn.AddVirtualCurrency: no account " + playFabId);
             }
             return PlayFabTitle.AddVirtualCurrency(account, currency, amount);
-        }
-
-        /// <summary>Sets a title data key (what GetTitleData answers); a null value removes it.</summary>
-        public static void SetTitleData(string key, string value)
-        {
-            if (value == null)
-            {
-                PlayFabTitle.State.TitleData.Remove(key);
-            }
-            else
-            {
-                PlayFabTitle.State.TitleData[key] = value;
-            }
-            PlayFabTitle.Save();
         }
 
         /// <summary>Makes every later call of the named CloudScript function answer with a ScriptExecutionError

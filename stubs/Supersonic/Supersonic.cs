@@ -15,11 +15,6 @@ public class SupersonicError
         this.description = description;
     }
 
-    public int getCode()
-    {
-        return code;
-    }
-
     public string getDescription()
     {
         return description;
@@ -47,16 +42,6 @@ public class SupersonicPlacement
     public int getRewardAmount()
     {
         return rewardAmount;
-    }
-
-    public string getRewardName()
-    {
-        return rewardName;
-    }
-
-    public string getPlacementName()
-    {
-        return placementName;
     }
 
     public override string ToString()

@@ -455,24 +455,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in EngineCore.LiveGameObjects())
-            {
-                if (go.m_Tag == tag)
-                {
-                    list.Add(go);
-                }
-            }
-            return list.ToArray();
-        }
-
         // ---- internal ----
 
         internal void SetSceneRecursive(SceneData scene)

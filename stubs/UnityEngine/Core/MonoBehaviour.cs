@@ -92,10 +92,5 @@ namespace UnityEngine
         {
             return Invokes.IsInvoking(this, methodName);
         }
-
-        public static void print(object message)
-        {
-            Console.WriteLine(message);
-        }
     }
 }

@@ -12,12 +12,10 @@ namespace UnityEngine
 
         internal readonly string name;
         internal readonly int handle = nextHandle++;
-        internal bool loaded;
 
-        internal SceneData(string name, bool loaded)
+        internal SceneData(string name)
         {
             this.name = name;
-            this.loaded = loaded;
         }
     }
 
@@ -38,8 +36,8 @@ namespace UnityEngine
         static SceneData active;
         static SceneData building;
 
-        internal static readonly SceneData PrefabScene = new SceneData("", false);
-        internal static SceneData DontDestroyScene = new SceneData("DontDestroyOnLoad", true);
+        internal static readonly SceneData PrefabScene = new SceneData("");
+        internal static SceneData DontDestroyScene = new SceneData("DontDestroyOnLoad");
 
         static SceneRegistry()
         {
@@ -53,8 +51,8 @@ namespace UnityEngine
             pending.Clear();
             requested.Clear();
             building = null;
-            DontDestroyScene = new SceneData("DontDestroyOnLoad", true);
-            active = new SceneData("Untitled", true);
+            DontDestroyScene = new SceneData("DontDestroyOnLoad");
+            active = new SceneData("Untitled");
             loaded.Add(active);
         }
 
@@ -100,21 +98,6 @@ namespace UnityEngine
             return null;
         }
 
-        internal static List<SceneData> Loaded
-        {
-            get { return loaded; }
-        }
-
-        internal static bool SetActive(SceneData scene)
-        {
-            if (scene == null || !loaded.Contains(scene))
-            {
-                return false;
-            }
-            active = scene;
-            return true;
-        }
-
         /// <summary>A load asked for now happens at the end of the frame.</summary>
         internal static AsyncOperation RequestLoad(string name, LoadSceneMode mode)
         {
@@ -147,16 +130,14 @@ namespace UnityEngine
                 foreach (SceneData s in loaded.ToArray())
                 {
                     EngineCore.DestroyScene(s);
-                    s.loaded = false;
                 }
                 loaded.Clear();
             }
-            SceneData scene = new SceneData(name, true);
+            SceneData scene = new SceneData(name);
             loaded.Add(scene);
             if (mode == LoadSceneMode.Single)
             {
                 active = scene;
-                Time.s_LevelLoadTime = Time.s_Time;
             }
             Action build;
             if (!builders.TryGetValue(name, out build))
@@ -192,7 +173,6 @@ namespace UnityEngine
             if (scene != null && loaded.Contains(scene) && loaded.Count > 1)
             {
                 EngineCore.DestroyScene(scene);
-                scene.loaded = false;
                 loaded.Remove(scene);
                 if (active == scene)
                 {
@@ -244,24 +224,9 @@ namespace UnityEngine.SceneManagement
             get { return m_Data == null ? null : m_Data.name; }
         }
 
-        public bool isLoaded
-        {
-            get { return m_Data != null && m_Data.loaded; }
-        }
-
         public int handle
         {
             get { return m_Data == null ? 0 : m_Data.handle; }
-        }
-
-        public int rootCount
-        {
-            get { return SceneRegistry.Roots(m_Data).Count; }
-        }
-
-        public bool IsValid()
-        {
-            return m_Data != null;
         }
 
         public GameObject[] GetRootGameObjects()
@@ -297,11 +262,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static int sceneCount
-        {
-            get { return SceneRegistry.Loaded.Count; }
-        }
-
         /// <summary>The load happens at the end of the current frame (the next frame's end between frames).</summary>
         public static void LoadScene(string sceneName)
         {
@@ -336,11 +296,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene()
         {
             return new Scene(SceneRegistry.Active);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            return SceneRegistry.SetActive(scene.m_Data);
         }
 
         public static Scene GetSceneByName(string name)

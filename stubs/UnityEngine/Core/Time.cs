@@ -9,7 +9,6 @@ namespace UnityEngine
         internal static double s_Time;
         internal static double s_FixedTime;
         internal static double s_UnscaledTime;
-        internal static double s_LevelLoadTime;
         internal static float s_DeltaTime;
         internal static float s_UnscaledDeltaTime;
         internal static float s_FixedDeltaTime = 0.02f;
@@ -22,7 +21,6 @@ namespace UnityEngine
             s_Time = 0;
             s_FixedTime = 0;
             s_UnscaledTime = 0;
-            s_LevelLoadTime = 0;
             s_DeltaTime = 0f;
             s_UnscaledDeltaTime = 0f;
             s_FixedDeltaTime = 0.02f;
@@ -48,11 +46,6 @@ namespace UnityEngine
             set { s_FixedDeltaTime = Math.Max(0.0001f, value); }
         }
 
-        public static float fixedTime
-        {
-            get { return (float)s_FixedTime; }
-        }
-
         public static float timeScale
         {
             get { return s_TimeScale; }
@@ -72,16 +65,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup
         {
             get { return (float)s_UnscaledTime; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)(s_Time - s_LevelLoadTime); }
-        }
-
-        public static int frameCount
-        {
-            get { return s_FrameCount; }
         }
     }
 }

@@ -89,11 +89,6 @@ namespace UnityEngine
             get { return m_Children.Count; }
         }
 
-        public Transform GetChild(int index)
-        {
-            return m_Children[index];
-        }
-
         public Transform root
         {
             get
@@ -157,32 +152,6 @@ namespace UnityEngine
             return Find(name);
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null)
-            {
-                return;
-            }
-            List<Transform> siblings = m_Parent.m_Children;
-            siblings.Remove(this);
-            siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         /// <summary>Enumerates the children as they are when enumeration starts.</summary>
         public IEnumerator GetEnumerator()
         {
@@ -207,12 +176,6 @@ namespace UnityEngine
         {
             get { return m_LocalScale; }
             set { m_LocalScale = value; }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
         }
 
         // ---- world values ----
@@ -274,16 +237,6 @@ namespace UnityEngine
             Vector3 p = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
             Vector3 v = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
         }
 
         public void LookAt(Vector3 worldPosition)

@@ -19,14 +19,6 @@ namespace UnityEngine
             inTangent = 0f;
             outTangent = 0f;
         }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
     /// <summary>Keys kept sorted by time. Before the first key and after the last the curve holds
@@ -60,8 +52,6 @@ namespace UnityEngine
             }
         }
 
-        public int length { get { return m_Keys.Count; } }
-
         public Keyframe this[int index] { get { return m_Keys[index]; } }
 
         /// <summary>Inserts the key in time order; returns its index, or -1 if a key already sits at that time.</summary>
@@ -80,11 +70,6 @@ namespace UnityEngine
             return i;
         }
 
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
-        }
-
         /// <summary>Replaces the key at index and returns its index after re-sorting by time.</summary>
         public int MoveKey(int index, Keyframe key)
         {
@@ -96,11 +81,6 @@ namespace UnityEngine
             }
             m_Keys.Insert(i, key);
             return i;
-        }
-
-        public void RemoveKey(int index)
-        {
-            m_Keys.RemoveAt(index);
         }
 
         /// <summary>Sets the key's in and out tangents to one slope, the mean of the slopes to its

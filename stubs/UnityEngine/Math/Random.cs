@@ -6,20 +6,11 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random s_Stream = new System.Random();
-        static int s_Seed;
 
         /// <summary>Restarts the stream from seed, so what follows repeats exactly.</summary>
         public static void InitState(int seed)
         {
-            s_Seed = seed;
             s_Stream = new System.Random(seed);
-        }
-
-        /// <summary>The seed last given (setting it restarts the stream, as InitState).</summary>
-        public static int seed
-        {
-            get { return s_Seed; }
-            set { InitState(value); }
         }
 
         /// <summary>0..1, both ends included.</summary>

@@ -20,28 +20,12 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-        {
-            x = position.x;
-            y = position.y;
-            width = size.x;
-            height = size.y;
-        }
-
         public Rect(Rect source)
         {
             x = source.x;
             y = source.y;
             width = source.width;
             height = source.height;
-        }
-
-        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
-        public Vector2 position
-        {
-            get { return new Vector2(x, y); }
-            set { x = value.x; y = value.y; }
         }
 
         public Vector2 size
@@ -92,30 +76,6 @@ namespace UnityEngine
         {
             get { return Math.Max(y, y + height); }
             set { height = value - y; }
-        }
-
-        public void Set(float newX, float newY, float newWidth, float newHeight)
-        {
-            x = newX;
-            y = newY;
-            width = newWidth;
-            height = newHeight;
-        }
-
-        /// <summary>Min edges inclusive, max edges exclusive.</summary>
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            return Contains(new Vector2(point.x, point.y));
-        }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
         }
 
         public static bool operator ==(Rect a, Rect b)

@@ -93,17 +93,6 @@ namespace UnityEngine
             return parameters.TryGetValue(name, out value) && value is float ? (float)value : 0f;
         }
 
-        public void SetInteger(string name, int value)
-        {
-            parameters[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            object value;
-            return parameters.TryGetValue(name, out value) && value is int ? (int)value : 0;
-        }
-
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             this.stateName = stateName;

@@ -23,7 +23,6 @@ namespace UnityEngine
         public bool detectCollisions = true;
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public float maxAngularVelocity = 7f;
 
         public Vector3 angularVelocity
@@ -67,11 +66,6 @@ namespace UnityEngine
         public void MovePosition(Vector3 position)
         {
             transform.position = position;
-        }
-
-        public void MoveRotation(Quaternion rotation)
-        {
-            transform.rotation = rotation;
         }
 
         Vector3 Change(Vector3 amount, ForceMode mode)

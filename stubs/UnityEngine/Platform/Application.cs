@@ -31,16 +31,6 @@ namespace UnityEngine
             get { return Host.Platform; }
         }
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
-        }
-
         public static SystemLanguage systemLanguage
         {
             get { return SystemLanguage.English; }

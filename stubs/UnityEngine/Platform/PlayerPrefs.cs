@@ -32,14 +32,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteAll()
-        {
-            lock (gate)
-            {
-                Values().Clear();
-            }
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             object value = Get(key);

@@ -20,16 +20,6 @@ namespace UnityEngine.Events
             }
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.RemoveAll(listener => listener == call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         public void Invoke()
         {
             // A copy, so listeners may add or remove listeners while the event runs.

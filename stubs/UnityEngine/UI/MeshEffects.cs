@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public Vector3 position;
         public Color32 color;
-        public Vector2 uv0;
     }
 }
 
@@ -47,21 +46,6 @@ namespace UnityEngine.UI
         public void SetUIVertex(UIVertex vertex, int i)
         {
             vertices[i] = vertex;
-        }
-
-        /// <summary>Adds the vertices, each three one triangle.</summary>
-        public void AddUIVertexTriangleStream(List<UIVertex> verts)
-        {
-            if (verts == null)
-            {
-                return;
-            }
-            int start = vertices.Count;
-            vertices.AddRange(verts);
-            for (int i = 0; i < verts.Count; i++)
-            {
-                indices.Add(start + i);
-            }
         }
 
         /// <summary>Fills the stream with one vertex per triangle corner, in triangle order.</summary>
