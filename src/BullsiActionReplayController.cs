@@ -96,6 +96,11 @@ public class BullsiActionReplayController : MonoBehaviour
 		if (replayObserver != null)
 			replayObserver.ActionReplayPlaybackStarted(this);
 
+		// the replay view's camera follows the turn, where the scene has one
+		GameObject replayCamera = GameObject.FindGameObjectWithTag(Tags.actionReplayCamera);
+		if (replayCamera != null)
+			replayCamera.GetComponent<ActionReplayCamera>().PlayActionReplayForTurn(turnInfo);
+
 		PlayNextSequence();
 	}
 

@@ -76,9 +76,19 @@ public class ActionReplayTests
         Vector3 landed = dart.transform.position;
         Assert.True(ar.CanPlayActionReplayForTurn(turn));
 
+        // the replay view's camera, with its one clip
+        GameObject cameraObject = new GameObject("Action Replay Camera");
+        cameraObject.tag = Tags.actionReplayCamera;
+        Animation cameraAnimation = cameraObject.AddComponent<Animation>();
+        var clip = new AnimationClip { name = "replay", legacy = true };
+        clip.SetCurve("", typeof(Transform), "localPosition.x", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(2f, 10f)));
+        cameraAnimation.AddClip(clip, clip.name);
+        cameraObject.AddComponent<ActionReplayCamera>().replayAnimClips = new[] { clip };
+
         var observer = new Observer();
         ar.PlayActionReplayForTurn(turn, eActionReplayType.Normal, observer);
         Assert.Equal(new[] { "started" }, observer.told);
+        Assert.True(cameraAnimation.IsPlaying("replay"));
         Assert.True(ar.IsPlayingActionReplay());
         Assert.True(Vector3.Distance(flight[0], dart.transform.position) < 0.01f);
 
