@@ -11,7 +11,6 @@ using QUAVITO;
 using QUAVITO.Monetisation;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 using static Bullsi;
 using Scene = Bullsi.Scene;
@@ -51,10 +50,6 @@ static class MenuHost
     /// <summary>A fresh world: engine, services, saved data, the fader prefab and the scenes.</summary>
     public static void Reset()
     {
-        // The last test's scene is left as a scene load would leave it, so it stops listening to
-        // the game's static events (Host.Reset destroys without messages)
-        SceneManager.LoadScene("Empty");
-        Host.Step(0f);
         Host.Reset();
         Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "menus-" + Guid.NewGuid().ToString("N"));
         PlayFabStandIn.Reset();

@@ -12,12 +12,9 @@ using static Bullsi;
 
 public class StartTests
 {
-    // A fresh engine, services and persistent data folder. The last test's scene is first left as a
-    // scene load leaves it, so its objects stop listening to the game's static events.
+    // A fresh engine, services and persistent data folder.
     static void FreshStart()
     {
-        SceneManager.LoadScene("Empty");
-        Host.Step(0f);
         Host.Reset();
         Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "darts-start-" + Guid.NewGuid().ToString("N"));
         NewProcess();
