@@ -13,10 +13,10 @@ using static Bullsi;
 public class StartTests
 {
     // A fresh engine, services and persistent data folder.
-    static void FreshStart()
+    internal static void FreshStart()
     {
         Host.Reset();
-        Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "darts-start-" + Guid.NewGuid().ToString("N"));
+        Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "darts-" + Guid.NewGuid().ToString("N"));
         NewProcess();
     }
 
@@ -29,7 +29,7 @@ public class StartTests
     }
 
     // What a new process starts with: no session, no profile yet, the title set as the loading scene sets it.
-    static void NewProcess()
+    internal static void NewProcess()
     {
         PlayFabStandIn.Reset();
         FBStandIn.Reset();

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Facebook.Unity;
 using PlayFab;
@@ -14,18 +13,19 @@ public class TournamentTests
 {
     static void Fresh()
     {
-        Host.Reset();
-        Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "tournament-tests-" + Guid.NewGuid().ToString("N"));
-        NewStart();
+        StartTests.FreshStart();
+        Fader();
     }
 
-    // What a new start of the app begins with: no session, no profile, the scene fader's prefab.
+    // What a new start of the app begins with (StartTests.NewProcess), with the scene fader's prefab.
     static void NewStart()
     {
-        PlayFabStandIn.Reset();
-        FBStandIn.Reset();
-        ProfileManager.currentProfile = null;
-        PlayFabLoginManager.PlayFabID = string.Empty;
+        StartTests.NewProcess();
+        Fader();
+    }
+
+    static void Fader()
+    {
         GameObject fader = Host.CreatePrefab("Prefabs/Scene Fader");
         fader.AddComponent<SceneFader>().animator = fader.AddComponent<Animator>();
     }
