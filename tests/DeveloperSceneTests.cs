@@ -193,7 +193,7 @@ public class DeveloperSceneTests
 
     // Aims (the point aimed at is 7 above the touch), then touches the hand and swipes up at the
     // ideal speed.
-    static void TouchThrow(PlayerController player, Vector3 target, Action onHand = null)
+    internal static void TouchThrow(PlayerController player, Vector3 target, Action onHand = null)
     {
         Vector2 aim = Screen(target - new Vector3(0f, 7f, 0f));
         Touch(TouchPhase.Began, aim);
@@ -301,7 +301,7 @@ public class DeveloperSceneTests
     }
 
     [Fact]
-    public void ActionReplayTestThrowsThreeDartsAndReplaysThem()
+    public void ActionReplayTestRunsItsThreeTurnsAndReplaysEach()
     {
         Host.Reset();
         MatchHost.DartPrefabs();
@@ -316,9 +316,10 @@ public class DeveloperSceneTests
             s.arController = new GameObject("Action Replay").AddComponent<BullsiActionReplayController>();
         });
         bool shown = false;
-        string log = Log(() => Host.RunUntil(() => { shown |= test.replayLabel.enabled; return false; }, 10f));
+        string log = Log(() => Host.RunUntil(() => { shown |= test.replayLabel.enabled; return false; }, 22f));
         Assert.True(shown);
-        Assert.Contains("Action replay finished", log);
+        // The 180, the ring-wire bounce-outs (each dart at rest, stuck or on the floor) and the checkout.
+        Assert.Equal(3, Regex.Matches(log, "Action replay finished").Count);
     }
 
     [Fact]

@@ -12,9 +12,9 @@ public static class MatchHost
     /// <summary>Where the touch player stands (its hand, where the dart is held, is at its origin).</summary>
     public static readonly Vector3 TouchPlayerPosition = new Vector3(0f, -5f, -180f);
 
-    /// <summary>The project's gravity: a swing at the ideal speed (393, pitched up 12° by the hand) from
-    /// the touch player's place arcs down onto the aimed point.</summary>
-    public static readonly Vector3 Gravity = new Vector3(0f, -350f, 0f);
+    /// <summary>The project's gravity: a swing at the ideal speed (393, pitched up 12° by the hand, the
+    /// dart turning nose-down on its way) from the touch player's place arcs down onto the aimed point.</summary>
+    public static readonly Vector3 Gravity = new Vector3(0f, -330f, 0f);
 
     /// <summary>"Prefabs/Dart" and a part prefab for every barrel, shaft and flight: a z-aligned
     /// capsule each, the barrel holding a "Tip" whose capsule ends at the tip point.</summary>
@@ -49,7 +49,7 @@ public static class MatchHost
         GameObject part = Resources.Load<GameObject>(path) ?? Host.CreatePrefab(path);
         part.tag = tag;
         if (part.GetComponent<CapsuleCollider>() == null)
-            Capsule(part, length, 0f, 0.2f);
+            Capsule(part, length, 0f, 0.1f);
         return part;
     }
 

@@ -120,38 +120,35 @@ public class MatchTests
         Assert.True(results.finishButton.activeSelf);
     }
 
-    void Touch(TouchPhase phase, Vector2 at)
+    // A touch throw at the target once the player looks at the board; answers the dart thrown.
+    Dart TouchThrow(Vector3 target)
     {
-        Host.SetTouches(new Touch { phase = phase, position = at });
-        Host.Step(0f);
+        Assert.True(Host.RunUntil(() => Thrower != null && Thrower.state == PlayerController.eState.Look, 20f));
+        DeveloperSceneTests.TouchThrow(Thrower, target);
+        Assert.Equal(Dart.eDartState.FlyPhysics, Thrower.ActiveDart.State);
+        return Thrower.ActiveDart;
     }
 
     [Fact]
     public void ATouchOnTheHandAndAnUpwardSwipeThrowsTheDartOntoTheBoard()
     {
         Start(GameType.Practice, GameRules.Practice, 0, 1, LocalProfile.CreatePlayer1());
-        Assert.True(Host.RunUntil(() => Thrower != null && Thrower.state == PlayerController.eState.Look, 20f));
-        Camera cam = game.firstPersonCamera.GetComponent<Camera>();
+        // The darts turn nose-down in flight, so they stick at the top of the board too.
+        foreach (string number in new[] { "D20", "D12" })
+        {
+            Dart thrown = TouchThrow(game.dartboard.PointForNumber(new DartboardNumber(number)));
+            PlayerThrowInfo dart = Thrower.matchInfo.LastThrow;
+            Assert.Equal(number, dart.targetNumber.ToString());
+            Assert.True(Host.RunUntil(() => dart.numberHit != null, 5f));
+            Assert.Equal(Dart.eDartState.StuckInBoard, thrown.State);
+            Assert.Equal(number, dart.numberHit.ToString());
+        }
 
-        // Aim: the target is 7 above the touch.
-        Vector2 aim = cam.WorldToScreenPoint(new Vector3(0f, 4f - 7f, game.dartboard.FaceZPos));
-        Touch(TouchPhase.Began, aim);
-        Touch(TouchPhase.Ended, aim);
-        PlayerThrowInfo dart = Thrower.matchInfo.LastThrow;
-        Assert.Equal("S20", dart.targetNumber.ToString());
-
-        // Touch the hand, draw back, then swipe up at the ideal speed.
-        Vector2 hand = cam.WorldToScreenPoint(Thrower.hand.transform.position);
-        Touch(TouchPhase.Began, hand);
-        Touch(TouchPhase.Moved, hand - new Vector2(0f, 345f));
-        for (int i = 2; i >= 0; i--)
-            Touch(TouchPhase.Moved, hand - new Vector2(0f, 115f * i));
-        Assert.Equal(Dart.eDartState.FlyPhysics, Thrower.ActiveDart.State);
-
-        Dart thrown = Thrower.ActiveDart;
-        Assert.True(Host.RunUntil(() => dart.numberHit != null, 5f));
-        Assert.Equal(Dart.eDartState.StuckInBoard, thrown.State);
-        Assert.Equal("S20", dart.numberHit.ToString());
+        // Just outside the double ring the dart bounces out, falls to the floor and comes to rest.
+        Dart bounced = TouchThrow(new Vector3(-18.5f, 0f, game.dartboard.FaceZPos));
+        Assert.True(Host.RunUntil(() => bounced.State == Dart.eDartState.BounceOut, 5f));
+        Assert.True(Host.RunUntil(() => bounced.IsAtRest(), 10f));
+        Assert.Equal(Dart.eDartState.LandedOnFloor, bounced.State);
     }
 
     [Fact]

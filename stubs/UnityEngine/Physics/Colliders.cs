@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: colliders, their world bounds and ray tests.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -63,6 +64,15 @@ namespace UnityEngine
                 min = Vector3.Min(min, world);
                 max = Vector3.Max(max, world);
             }
+        }
+
+        /// <summary>The boxes the physics step sweeps: the world box, or, for a capsule, up to eight
+        /// boxes along its length, so a long turned capsule is not taken as its whole box.</summary>
+        internal virtual List<(Vector3 min, Vector3 max)> Pieces()
+        {
+            Vector3 min, max;
+            WorldBox(out min, out max);
+            return new List<(Vector3 min, Vector3 max)> { (min, max) };
         }
 
         internal float MaxScale()
@@ -159,15 +169,37 @@ namespace UnityEngine
 
         internal override void WorldBox(out Vector3 min, out Vector3 max)
         {
+            Vector3 a, b, extent;
+            Segment(out a, out b, out extent);
+            min = Vector3.Min(a, b) - extent;
+            max = Vector3.Max(a, b) + extent;
+        }
+
+        internal override List<(Vector3 min, Vector3 max)> Pieces()
+        {
+            Vector3 a, b, extent;
+            Segment(out a, out b, out extent);
+            int count = Mathf.Clamp(Mathf.CeilToInt(Vector3.Distance(a, b) / (2f * extent.x)), 1, 8);
+            List<(Vector3 min, Vector3 max)> pieces = new List<(Vector3 min, Vector3 max)>();
+            for (int i = 0; i < count; i++)
+            {
+                Vector3 p = Vector3.Lerp(a, b, i / (float)count);
+                Vector3 q = Vector3.Lerp(a, b, (i + 1) / (float)count);
+                pieces.Add((Vector3.Min(p, q) - extent, Vector3.Max(p, q) + extent));
+            }
+            return pieces;
+        }
+
+        /// <summary>The world ends of the capsule's inner segment, and its radius as an extent.</summary>
+        void Segment(out Vector3 a, out Vector3 b, out Vector3 extent)
+        {
             Vector3 axis = Vector3.zero;
             axis[Mathf.Clamp(direction, 0, 2)] = 1f;
             float half = Mathf.Max(height * 0.5f - radius, 0f);
-            Vector3 a = transform.TransformPoint(center + axis * half);
-            Vector3 b = transform.TransformPoint(center - axis * half);
+            a = transform.TransformPoint(center + axis * half);
+            b = transform.TransformPoint(center - axis * half);
             float r = radius * MaxScale();
-            Vector3 extent = new Vector3(r, r, r);
-            min = Vector3.Min(a, b) - extent;
-            max = Vector3.Max(a, b) + extent;
+            extent = new Vector3(r, r, r);
         }
     }
 

@@ -66,15 +66,17 @@ namespace UnityEngine
         struct Contact
         {
             public float time;
+            public Vector3 normal;
             public Collider own;
             public Collider other;
             public bool trigger;
         }
 
-        /// <summary>Moves every non-kinematic body by its velocity (gravity added first) and sends
-        /// OnCollisionEnter / OnTriggerEnter for the first step in which one of its colliders'
-        /// swept box meets another collider; a body that meets a solid collider is put where it
-        /// first touched. No rotation, no bounce.</summary>
+        /// <summary>Turns every non-kinematic body by its angularVelocity and moves it by its velocity
+        /// (gravity added first), and sends OnCollisionEnter / OnTriggerEnter for the first step in
+        /// which one of its colliders' swept box meets another collider. A body stops where it first
+        /// meets the face of a solid collider and loses its speed into that face, so it slides and
+        /// falls on under gravity. No friction, no restitution.</summary>
         static partial void StepPhysics(float deltaTime)
         {
             List<Rigidbody> bodies = new List<Rigidbody>();
@@ -110,38 +112,32 @@ namespace UnityEngine
                 {
                     body.velocity += Physics.gravity * deltaTime;
                 }
-                Vector3 delta = body.velocity * deltaTime;
-
-                // Each own collider's box before the move; the body only translates, so its
-                // boxes move by delta.
-                List<Collider> own = new List<Collider>();
-                List<Vector3> ownMin = new List<Vector3>();
-                List<Vector3> ownMax = new List<Vector3>();
-                foreach (Collider collider in colliders)
+                Vector3 turn = body.angularVelocity * deltaTime;
+                if (turn != Vector3.zero)
                 {
-                    if (owners[collider] == body)
-                    {
-                        Vector3 min, max;
-                        collider.WorldBox(out min, out max);
-                        own.Add(collider);
-                        ownMin.Add(min);
-                        ownMax.Add(max);
-                    }
+                    body.transform.rotation = Quaternion.AngleAxis(turn.magnitude * Mathf.Rad2Deg, turn) * body.transform.rotation;
                 }
-
+                Vector3 delta = body.velocity * deltaTime;
                 Vector3 before = body.transform.position;
-                body.transform.position += delta;
 
                 if (!body.detectCollisions)
                 {
+                    body.transform.position += delta;
                     continue;
                 }
 
+                // Each own collider's boxes, turned, before the move sweep along delta; where the
+                // whole boxes meet, the earliest meeting of their pieces is the contact.
                 List<Contact> contacts = new List<Contact>();
-                for (int i = 0; i < own.Count; i++)
+                foreach (Collider own in colliders)
                 {
-                    Vector3 half = (ownMax[i] - ownMin[i]) * 0.5f;
-                    Vector3 start = (ownMax[i] + ownMin[i]) * 0.5f;
+                    if (owners[own] != body)
+                    {
+                        continue;
+                    }
+                    List<(Vector3 min, Vector3 max)> ownPieces = own.Pieces();
+                    Vector3 ownMin, ownMax;
+                    own.WorldBox(out ownMin, out ownMax);
                     foreach (Collider other in colliders)
                     {
                         Rigidbody otherBody = owners[other];
@@ -153,33 +149,69 @@ namespace UnityEngine
                         other.WorldBox(out min, out max);
                         float time;
                         Vector3 normal;
-                        if (!Collider.RayBox(start, delta, min - half, max + half, out time, out normal) || time > 1f)
+                        if (!Sweep(ownMin, ownMax, delta, min, max, out time, out normal))
                         {
                             continue;
                         }
-                        bool trigger = own[i].isTrigger || other.isTrigger;
-                        (object, object) key = trigger ? ((object)own[i], (object)other) : ((object)body, (object)other);
-                        if (nowTouching.Add(key) && !touchingPairs.Contains(key))
+                        time = float.PositiveInfinity;
+                        foreach ((Vector3 min, Vector3 max) mine in ownPieces)
                         {
-                            contacts.Add(new Contact { time = time, own = own[i], other = other, trigger = trigger });
+                            foreach ((Vector3 min, Vector3 max) theirs in other.Pieces())
+                            {
+                                float pieceTime;
+                                Vector3 pieceNormal;
+                                if (Sweep(mine.min, mine.max, delta, theirs.min, theirs.max, out pieceTime, out pieceNormal) && pieceTime < time)
+                                {
+                                    time = pieceTime;
+                                    normal = pieceNormal;
+                                }
+                            }
+                        }
+                        if (time <= 1f)
+                        {
+                            contacts.Add(new Contact { time = time, normal = normal, own = own, other = other, trigger = own.isTrigger || other.isTrigger });
                         }
                     }
                 }
-
                 contacts.Sort((a, b) => a.time.CompareTo(b.time));
-                bool placed = false;
+
+                // The first solid face the move enters stops it; a box that starts inside another
+                // (time 0) is not held.
+                float stop = 1f;
+                Vector3 face = Vector3.zero;
                 foreach (Contact contact in contacts)
                 {
-                    // As continuous collision does, the body stops where it first meets a solid collider.
-                    if (!contact.trigger && !placed && body != null)
+                    if (!contact.trigger && contact.time > 0f && Vector3.Dot(delta, contact.normal) < 0f)
                     {
-                        body.transform.position = before + delta * contact.time;
-                        placed = true;
+                        stop = contact.time;
+                        face = contact.normal;
+                        break;
                     }
-                    SendContact(body, contact);
+                }
+                body.transform.position = before + delta * stop;
+
+                // A pair is reported once, at its earliest contact, if the move reaches it.
+                foreach (Contact contact in contacts)
+                {
+                    (object, object) key = contact.trigger ? ((object)contact.own, (object)contact.other) : ((object)body, (object)contact.other);
+                    if (contact.time <= stop && nowTouching.Add(key) && !touchingPairs.Contains(key))
+                    {
+                        SendContact(body, contact);
+                    }
+                }
+                if (body != null && !body.isKinematic && Vector3.Dot(body.velocity, face) < 0f)
+                {
+                    body.velocity -= face * Vector3.Dot(body.velocity, face);
                 }
             }
             touchingPairs = nowTouching;
+        }
+
+        /// <summary>Where, as a part of delta, the moving box first meets the still one.</summary>
+        static bool Sweep(Vector3 ownMin, Vector3 ownMax, Vector3 delta, Vector3 min, Vector3 max, out float time, out Vector3 normal)
+        {
+            Vector3 half = (ownMax - ownMin) * 0.5f;
+            return Collider.RayBox((ownMax + ownMin) * 0.5f, delta, min - half, max + half, out time, out normal) && time <= 1f;
         }
 
         static void SendContact(Rigidbody body, Contact contact)

@@ -11,8 +11,8 @@ namespace UnityEngine
         VelocityChange = 2
     }
 
-    /// <summary>A body moved by Host.StepPhysics: velocity (plus gravity) each fixed step, no
-    /// rotation dynamics, no bounce response.</summary>
+    /// <summary>A body moved by Host.StepPhysics: velocity (plus gravity) and angularVelocity each
+    /// fixed step, stopped by solid colliders.</summary>
     public class Rigidbody : Component
     {
         Vector3 angularVelocity_;
