@@ -6,6 +6,7 @@ namespace UnityEngine
     public static partial class Host
     {
         static readonly List<string> openedURLs = new List<string>();
+        static readonly List<string> launchedPackages = new List<string>();
         static string persistentDataPath;
 
         /// <summary>The folder Application.persistentDataPath names; null means the default
@@ -34,6 +35,12 @@ namespace UnityEngine
         public static IReadOnlyList<string> OpenedURLs
         {
             get { return openedURLs; }
+        }
+
+        /// <summary>Every package started through the Android activity's startActivity since the last Reset.</summary>
+        public static IReadOnlyList<string> LaunchedPackages
+        {
+            get { return launchedPackages; }
         }
 
         /// <summary>The named button goes down: GetButtonDown for the next frame, GetButton until released.</summary>
@@ -82,6 +89,14 @@ namespace UnityEngine
             }
         }
 
+        internal static void AddLaunchedPackage(string package)
+        {
+            lock (launchedPackages)
+            {
+                launchedPackages.Add(package);
+            }
+        }
+
         static partial void ResetInput()
         {
             Input.Clear();
@@ -93,6 +108,10 @@ namespace UnityEngine
             lock (openedURLs)
             {
                 openedURLs.Clear();
+            }
+            lock (launchedPackages)
+            {
+                launchedPackages.Clear();
             }
             SetScreen(1080, 1920, 440f);
             Platform = RuntimePlatform.Android;
