@@ -151,17 +151,27 @@ public class MenuTests
     }
 
     [Fact]
-    public void LinksOpenTheirUrlsAndAnAppNotInstalledOpensItsStorePage()
+    public void LinksOpenTheirUrlsAndAnAppLaunchesWhenInstalledElseOpensItsStorePage()
     {
         MenuHost.Reset();
         LogInAsGuest();
         Load(Scene.Carousel);
+        Func<string> appButton = () => ((AppLinkCarouselItemPanel)Item(MenuItem.StrikeApp).Panel()).buttonLabel.text;
+        string installed = Environment.GetEnvironmentVariable("ANDROID_STANDIN_PACKAGES");
+        Environment.SetEnvironmentVariable("ANDROID_STANDIN_PACKAGES", "com.veltelio.strike");
+        Select(MenuItem.StrikeApp);
+        Assert.Equal(Localised("${AppLinkLaunchButtonTitle}"), appButton());
+        Menu.LaunchAppButtonPushed();
+        Host.Step(0.5f);
+        Environment.SetEnvironmentVariable("ANDROID_STANDIN_PACKAGES", installed);
+        Assert.Equal(new[] { "com.veltelio.strike" }, Host.LaunchedPackages);
+        Assert.Empty(Host.OpenedURLs);
         Select(MenuItem.All4Games);
         Menu.WebLinkButtonPushed();
         Select(MenuItem.HelpEmail);
         Menu.ContactUsButtonPushed();
         Select(MenuItem.StrikeApp);
-        Assert.Equal(Localised("${AppLinkInstallButtonTitle}"), ((AppLinkCarouselItemPanel)Item(MenuItem.StrikeApp).Panel()).buttonLabel.text);
+        Assert.Equal(Localised("${AppLinkInstallButtonTitle}"), appButton());
         Menu.LaunchAppButtonPushed();
         Menu.All4TermsAndConditionsButtonPushed();
         Host.Step(0.5f);
