@@ -252,7 +252,7 @@ public class CarouselStage : MonoBehaviour, InputObserver {
 		GameObject[] kiddos = this.Children;
 		if (kiddos.Length == 0) { return; }
 
-		int left = Mathf.FloorToInt(scrollPosition);
+		int left = Mathf.Min(Mathf.FloorToInt(scrollPosition), kiddos.Length - 1);
 		int right = Mathf.CeilToInt(scrollPosition);
 		// Searches outward from the current position, checking right before left at each step. On
 		// a whole-number position both sides start at the same child.

@@ -16,6 +16,7 @@ using Object = UnityEngine.Object;
 public class CoinsTests
 {
     static readonly string England = DartFlight.England.GetCatalogueIdentifier();
+    static readonly string Wales = DartFlight.Wales.GetCatalogueIdentifier();
     static readonly string ProBarrel = DartBarrel.ProBarrel1.GetCatalogueIdentifier();
 
     // The loading scene starts the services (ads, billing, the coins validator, Supersonic), then a guest logs in.
@@ -214,14 +215,22 @@ public class CoinsTests
     {
         OnlineProfile player = StartAsGuest();
         PlayFabStandIn.AddCatalogItem("DartComponents", England, "England", 60);
+        PlayFabStandIn.AddCatalogItem("DartComponents", Wales, "Wales", 20);
         PlayFabStandIn.AddCatalogItem("DartComponents", ProBarrel, "Pro Barrel", 80);
-        PlayFabStandIn.AddVirtualCurrency(100);
+        PlayFabStandIn.AddVirtualCurrency(120);
         SceneManager.LoadScene(Scene.ProShop.GetStringValue());
         ProShopController shop = Find<ProShopController>();
-        Assert.True(Host.RunUntil(() => shop.flightsCarousel.Children.Length > 0 && player.coins == 100, 2f));
-        Assert.Equal(new[] { England }, Listed(shop.flightsCarousel));
+        Assert.True(Host.RunUntil(() => shop.flightsCarousel.Children.Length > 0 && player.coins == 120, 2f));
+        Assert.Equal(new[] { England, Wales }, Listed(shop.flightsCarousel));
         Assert.Empty(shop.shaftsCarousel.Children);
         Assert.Equal(new[] { ProBarrel }, Listed(shop.barrelsCarousel));
+
+        // The last of a row bought: the purchasing screen closes and the row's other item is selected
+        shop.flightsCarousel.SelectChild(1, false);
+        Host.Step(0.1f);
+        shop.PurchaseButtonPressed();
+        Host.Step(0.5f);
+        Assert.True(shop.purchasingScreen.GetComponent<Animator>().GetBool("Hide"));
 
         shop.PurchaseButtonPressed();
         Assert.True(Host.RunUntil(() => shop.flightsCarousel.Children.Length == 0, 2f));
