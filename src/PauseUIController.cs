@@ -15,7 +15,7 @@ public class PauseUIController : MonoBehaviour {
 		ProfilesUI profilesUI = mainScreen.GetComponent<ProfilesUI>();
 		profilesUI.ConfigureWithProfiles(matchState.profiles.ToArray());
 
-		MatchStatsUI statsUI = mainScreen.GetComponentInChildren<MatchStatsUI>();
+		MatchStatsUI statsUI = mainScreen.GetComponentInChildren<MatchStatsUI>(true);
 		// Stats only apply to X01, so other rules hide the panel.
 		if (statsUI != null) {
 			if (matchState.gameRules == Bullsi.GameRules.X01) {

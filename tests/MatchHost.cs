@@ -130,6 +130,13 @@ public static class MatchHost
         screen.AddComponent<ProfilesUI>().firstNameLabels = Labels(screen.transform, 2);
     }
 
+    static void Stats(GameObject screen)
+    {
+        MatchStatsUI stats = screen.AddComponent<MatchStatsUI>();
+        foreach (var field in typeof(MatchStatsUI).GetFields())
+            field.SetValue(stats, Labels(screen.transform, 2));
+    }
+
     /// <summary>The UI-object scenes "Mobile_UIObject_Intro/GameUI/Results/Pause" AuxObjectLoader loads,
     /// and the scene fader's prefab.</summary>
     public static void UIScenes()
@@ -177,9 +184,7 @@ public static class MatchHost
         Host.RegisterScene(Scene.UIObject_Results.GetStringValue(), () => {
             GameObject results = new GameObject("Results UI");
             Details(results);
-            MatchStatsUI stats = results.AddComponent<MatchStatsUI>();
-            foreach (var field in typeof(MatchStatsUI).GetFields())
-                field.SetValue(stats, Labels(results.transform, 2));
+            Stats(results);
             ResultsUIController ui = results.AddComponent<ResultsUIController>();
             ui.nextButton = Child(results.transform, "Next").gameObject;
             ui.saveExitButton = Child(results.transform, "Save & Exit").gameObject;
@@ -191,6 +196,7 @@ public static class MatchHost
             PauseUIController ui = pause.AddComponent<PauseUIController>();
             ui.mainScreen = Child(pause.transform, "Main").gameObject;
             Details(ui.mainScreen);
+            Stats(Child(ui.mainScreen.transform, "Stats").gameObject);
             ui.exitButton = Child(pause.transform, "Exit").gameObject;
             ui.saveExitButton = Child(pause.transform, "Save & Exit").gameObject;
         });

@@ -168,8 +168,8 @@ public class MatchTests
     [Fact]
     public void PausingStopsTimeAndShowsThePauseScreenUntilResumed()
     {
-        Start(GameType.Practice, GameRules.Practice, 0, 1, Bullsi.CPUProfile.GlenDurrant.LoadConfig());
-        Host.Step(1f);
+        Start(GameType.Practice, GameRules.X01, 501, 1, Bullsi.CPUProfile.GlenDurrant.LoadConfig());
+        Assert.True(Host.RunUntil(() => Watch() && turns.Count == 2, 60f));
         game.PauseGame();
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Host.RunUntil(() => game.IsPaused, 1f));
@@ -178,6 +178,8 @@ public class MatchTests
         Assert.Equal(time, Time.time);
         var pause = Object.FindObjectOfType<PauseUIController>();
         Assert.Equal("Final", pause.mainScreen.GetComponent<MatchDetailsUI>().matchNameLabel.text);
+        Assert.Equal(X01Stats.ThreeDartAverage(State.matchInfos[0]).ToString("0.##"),
+            pause.GetComponentInChildren<MatchStatsUI>().threeDartAvgLabels[0].text);
 
         game.UnPauseGame();
         Assert.Equal(1f, Time.timeScale);
