@@ -172,15 +172,17 @@ public class CoinsTests
 
         getCoins.RewardedVideoCellPushed();
         Assert.Equal("+10", Reward());
+        Assert.Equal("10", bank.amountLabel.text);
         Animator fader = Object.FindObjectOfType<SceneFader>().animator;
         Assert.True(Host.RunUntil(() => fader.GetCurrentAnimatorStateInfo(0).IsName("screen_fading_in"), 1f));
 
-        // Back from the video, Get Coins fetches the new balance and the bank shows it
+        // Back in the app, Get Coins fetches what was credited meanwhile and the bank shows it
+        PlayFabStandIn.AddVirtualCurrency(5);
         Host.ApplicationPause(true);
         Host.ApplicationPause(false);
         Host.Step(0.2f);
-        Assert.Equal(10, player.coins);
-        Assert.Equal("10", bank.amountLabel.text);
+        Assert.Equal(15, player.coins);
+        Assert.Equal("15", bank.amountLabel.text);
     }
 
     [Fact]

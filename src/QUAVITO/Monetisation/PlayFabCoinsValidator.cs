@@ -195,6 +195,10 @@ namespace QUAVITO.Monetisation
 					Debug.LogError("Unknown ticket type for valid reward: " + result.CustomData);
 				}
 
+                var onlineProfile = ProfileManager.currentProfile as OnlineProfile;
+                if (onlineProfile != null)
+                    onlineProfile.RefreshBalance();
+
                 ticketQueue.DiscardTicket(ticket);
             }
             else
