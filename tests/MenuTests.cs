@@ -130,8 +130,11 @@ public class MenuTests
     public void NewsCardShowsTheLatestStoryFlaggedNewUntilSelectedAndNoFlashInTheFirstHour()
     {
         MenuHost.Reset();
+        // The device is on New York time; the feed dates its stories in GMT, the latest an hour ago
+        Environment.SetEnvironmentVariable("TZ", "America/New_York");
+        TimeZoneInfo.ClearCachedData();
         MenuHost.Feed = "<rss><channel>"
-            + "<item><title>Finals night</title><pubDate>Sat, 02 Mar 2024 20:00:00 +0000</pubDate><description>Who will lift the trophy?</description></item>"
+            + "<item><title>Finals night</title><pubDate>" + DateTime.UtcNow.AddHours(-1).ToString("r") + "</pubDate><description>Who will lift the trophy?</description></item>"
             + "<item><title>Older</title><pubDate>Fri, 01 Mar 2024 10:00:00 +0000</pubDate></item>"
             + "</channel></rss>";
         LogInAsGuest();
@@ -148,6 +151,8 @@ public class MenuTests
         Select(MenuItem.News);
         Assert.False(news.feedChecker.isNewStory(news.feedChecker.feed.Items[0]));
         Assert.Equal(0f, Menu.newButton.GetComponent<CanvasGroup>().alpha);
+        Environment.SetEnvironmentVariable("TZ", null);
+        TimeZoneInfo.ClearCachedData();
     }
 
     [Fact]

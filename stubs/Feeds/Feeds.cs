@@ -87,7 +87,8 @@ namespace CorruptedSmileStudio.Feeds
             { "jan", "feb", "mar", "apr", "may", "jun", "jul", "aug", "sep", "oct", "nov", "dec" };
 
         /// <summary>An RFC 822 date ("Mon, 02 Jan 2006 15:04:05 +0000"; day name, seconds optional;
-        /// zone as an offset or a name) as a UTC DateTime; DateTime.MinValue if it does not parse.</summary>
+        /// zone as an offset or a name) as a local DateTime, as the game compares it with DateTime.Now;
+        /// DateTime.MinValue if it does not parse.</summary>
         private static DateTime ParseRfc822(string text)
         {
             string rest = text;
@@ -129,7 +130,7 @@ namespace CorruptedSmileStudio.Feeds
             try
             {
                 var local = new DateTime(year, month, day, hour, minute, second, DateTimeKind.Unspecified);
-                return DateTime.SpecifyKind(local - offset, DateTimeKind.Utc);
+                return DateTime.SpecifyKind(local - offset, DateTimeKind.Utc).ToLocalTime();
             }
             catch (ArgumentOutOfRangeException)
             {
