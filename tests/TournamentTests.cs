@@ -211,6 +211,11 @@ public class TournamentTests
         Assert.Equal(Rank.Club, progress.rank);
         tc.LaunchNextMatch();
         Assert.Equal(Rank.County, progress.rank);
+        tc.AutoSaveImmediately(); // as after each turn of round 3
+        Host.Step(0.5f);
+        progress = Restart();
+        Assert.Equal(Rank.County, progress.rank);
+        Assert.Equal(3, progress.highestRoundForTournament(Tournament.Local));
 
         PlayToFinal(Start("world_tournament"), ePlayResult.Winner);
         Assert.Equal(Rank.Champion, progress.rank);
