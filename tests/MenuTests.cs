@@ -303,5 +303,10 @@ public class MenuTests
         Assert.True(reward.footerLabel.text == "+50" && reward.secondaryButton.activeSelf);
         reward.ButtonPushed(1);
         Assert.Equal(1, answer);
+        Host.Step(0.1f);
+
+        TournamentController.CreateInstance(MenuHost.Tournament).config.persistent = true;
+        new GameObject("Exit").AddComponent<ExitGameOptions>().ExitGameButtonPushed();
+        Assert.Equal("Save & Exit", WaitForAlert().secondaryButtonLabel.text);
     }
 }

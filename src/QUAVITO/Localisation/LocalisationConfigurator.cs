@@ -15,7 +15,7 @@ namespace QUAVITO.Localisation
 		static SystemLanguage language = SystemLanguage.English;
 		static Hashtable strings;
 
-		static readonly Regex tokenPattern = new Regex(@"\$\{(\w+)\}");
+		static readonly Regex tokenPattern = new Regex(@"\$\{([^}]+)\}");
 
 		public static void SetLanguageFromSystemLanguage()
 		{
