@@ -70,6 +70,7 @@ public class PlayFab_Test : MonoBehaviour
 	public void LogoutButtonPushed()
 	{
 		PlayFabLoginManager.Logout();
+		OnPlayFabLogoutEvent();
 	}
 	
 	private void OnPlayFabLoginEvent(bool success)

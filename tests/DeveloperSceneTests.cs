@@ -389,6 +389,15 @@ public class DeveloperSceneTests
         Assert.True(Host.RunUntil(() => (reward = Object.FindObjectOfType<RewardAlertBox>()) != null, 5f));
         Host.Step(0.1f);
         Assert.Equal("+15", reward.footerLabel.text);
+
+        // helloWorld logs its input and answers without a reward
+        string log = Log(() => { test.TestCloudScriptButtonPushed(); Host.Step(1f); });
+        Assert.Contains("TelnoLix", log);
+        Assert.Contains("No reward given", log);
+        Assert.DoesNotContain("Exception", log);
+
+        test.LogoutButtonPushed();
+        Assert.True(test.loginButtons[1].activeSelf && !test.logoutButton.activeSelf && !test.testButtons[0].activeSelf);
     }
 
     [Fact]

@@ -424,6 +424,9 @@ namespace PlayFab
                     case "transferGuestAccount":
                         result.FunctionResult = TransferGuestAccount(account, args, result.Logs);
                         break;
+                    case "helloWorld":
+                        result.FunctionResult = HelloWorld(account, args, result.Logs);
+                        break;
                     default:
                         result.Error = ScriptError("CloudScriptNotFound", "No function named " + request.FunctionName + " was found to execute");
                         break;
@@ -500,6 +503,18 @@ namespace PlayFab
             reward["Balance"] = balance;
             JsonObject answer = new JsonObject();
             answer["reward"] = reward;
+            return answer;
+        }
+
+        // helloWorld: { inputValue } (the test scene's greeting); logs it and answers { message } built from it and
+        // the caller's id, granting nothing.
+        private static JsonObject HelloWorld(Account account, JObject args, List<LogStatement> logs)
+        {
+            string input = Text(args, "inputValue");
+            logs.Add(Log("Info", "helloWorld got inputValue " + input, null));
+
+            JsonObject answer = new JsonObject();
+            answer["message"] = "Player " + account.PlayFabId + " sent " + input;
             return answer;
         }
 
