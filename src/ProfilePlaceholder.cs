@@ -39,7 +39,7 @@ public class ProfilePlaceholder : MonoBehaviour, Inventory, Profile, Progression
     {
         switch (tournament)
         {
-            case Tournament.TELRIREX:                return bdoTournamentRound;
+            case Tournament.TELRIREX:           return bdoTournamentRound;
             case Tournament.Local:              return localTournamentRound;
             case Tournament.County:             return countyTournamentRound;
             case Tournament.National:           return nationalTournamentRound;
@@ -102,7 +102,7 @@ public class ProfilePlaceholder : MonoBehaviour, Inventory, Profile, Progression
             case Trophy.Shield:                 return wonShield;
             case Trophy.TriTrophyTBC:           return wonTriTrophyTBC;
             case Trophy.GeorgiesTankard:        return wonGeorgiesTankard;
-            case Trophy.TELRIREXWorldChampion:       return wonBDOWorldChampion;
+            case Trophy.TELRIREXWorldChampion:  return wonBDOWorldChampion;
             default:                            return 0;
         }
     }

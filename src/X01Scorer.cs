@@ -118,7 +118,7 @@ public class X01Scorer : MatchScorer
 		PlayerSetInfo setInfo = matchInfo.LastSet;
 		if ( setInfo != null )
 		{
-			// Add darts thrown from sets
+			// Add points scored from sets
 			for ( int index = 0; index < setInfo.dartsPointsScored.Count; index++ )
 			{
 				if ( index >= totalPointsScoredList.Count )
@@ -131,7 +131,7 @@ public class X01Scorer : MatchScorer
 			PlayerLegInfo legInfo = setInfo.LastLeg;
 			if ( legInfo != null )
 			{
-				// Add darts thrown from legs
+				// Add points scored from legs
 				for ( int index = 0; index < legInfo.dartsPointsScored.Count; index++ )
 				{
 					if ( index >= totalPointsScoredList.Count )

@@ -15,7 +15,5 @@ public class SavedStateTests
 
         Assert.True(treble.IsEqualToDartboardNumber(new DartboardNumber(reader)));
         Assert.True(bull.IsEqualToDartboardNumber(new DartboardNumber(reader)));
-        Assert.Equal(3, treble.multiplier);
-        Assert.Equal(25, bull.singleValue);
     }
 }

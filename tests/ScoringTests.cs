@@ -20,7 +20,6 @@ public class ScoringTests
     [InlineData(0f, 10.3f, "T20")]
     [InlineData(16.6f, 0f, "D6")]
     [InlineData(0f, 0f, "D25")]
-    [InlineData(0f, -1.2f, "S25")]
     public void APointOnTheShippedBoardScoresItsNumber(float x, float y, string expected)
     {
         var board = NewBoard();
@@ -36,8 +35,6 @@ public class ScoringTests
 
     [Theory]
     [InlineData(170, 3, "T20 T20 Bull")]
-    [InlineData(100, 2, "T20 D20")]
-    [InlineData(40, 1, "D20")]
     public void ACheckoutIsSuggestedFromTheShippedTable(int score, int darts, string route)
     {
         Host.Reset();

@@ -5,7 +5,8 @@ namespace QUAVITO.ActionReplay {
 	/// <summary>
 	/// Current state of the replay player.
 	/// </summary>
-	public enum eActionReplayPlayerStatus {
+	public enum eActionReplayPlayerStatus
+	{
 		Playing,
 		Paused,
 		Stopped
@@ -14,7 +15,8 @@ namespace QUAVITO.ActionReplay {
 	/// <summary>
 	/// Messages the replay player sends on playback changes.
 	/// </summary>
-	public enum eActionReplayPlayerMsg {
+	public enum eActionReplayPlayerMsg
+	{
 		StartedPlayback,
 		StoppedPlayback,
 		PausedPlayback,

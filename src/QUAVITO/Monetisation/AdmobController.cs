@@ -227,20 +227,22 @@ namespace QUAVITO.Monetisation
 				
 				// With banners off or none made, only the adjusters below are told.
 				if (isBannerAdsEnabled && bannerView != null)
-				switch (bannerPlacement)
 				{
-					case eAdmobBannerPlacement.Hidden:
-						bannerView.Hide();
-						break;
+					switch (bannerPlacement)
+					{
+						case eAdmobBannerPlacement.Hidden:
+							bannerView.Hide();
+							break;
 						
-					case eAdmobBannerPlacement.Top:
-					case eAdmobBannerPlacement.Bottom:
-						if (bannerPlacement != prevPlacement)
-						{
-							DestroyBannerView();
-							CreateBannerView();	// Changing the placement at run time requires a recreate - unity admob doesnt support changing a live banner view								
-						}
-						break;
+						case eAdmobBannerPlacement.Top:
+						case eAdmobBannerPlacement.Bottom:
+							if (bannerPlacement != prevPlacement)
+							{
+								DestroyBannerView();
+								CreateBannerView();	// Changing the placement at run time requires a recreate - unity admob doesnt support changing a live banner view								
+							}
+							break;
+					}
 				}
 				
 				
