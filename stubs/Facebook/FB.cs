@@ -55,7 +55,6 @@ namespace Facebook.Unity
             else
             {
                 token = FBStandIn.SignIn(permissions);
-                result.AccessToken = token;
                 result.ResultDictionary = new Dictionary<string, object>
                 {
                     { "user_id", token.UserId },
@@ -131,8 +130,7 @@ namespace Facebook.Unity
         {
             Debug.Log("FB.ShareLink: " + contentURL + " \"" + contentTitle + "\" \"" + contentDescription + "\" " + photoURL);
             FacebookResult result = new FacebookResult();
-            result.PostId = FBStandIn.NewPostId();
-            result.ResultDictionary = new Dictionary<string, object> { { "postId", result.PostId } };
+            result.ResultDictionary = new Dictionary<string, object> { { "postId", FBStandIn.NewPostId() } };
             Answer(result, callback, null);
         }
 

@@ -24,7 +24,6 @@ namespace Facebook.Unity
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IGraphResult : IResult
@@ -33,7 +32,6 @@ namespace Facebook.Unity
 
     public interface IShareResult : IResult
     {
-        string PostId { get; }
     }
 
     internal class FacebookResult : ILoginResult, IGraphResult, IShareResult
@@ -42,8 +40,6 @@ namespace Facebook.Unity
         public IDictionary<string, object> ResultDictionary { get; set; }
         public string RawResult { get; set; }
         public bool Cancelled { get; set; }
-        public AccessToken AccessToken { get; set; }
-        public string PostId { get; set; }
 
         public override string ToString()
         {

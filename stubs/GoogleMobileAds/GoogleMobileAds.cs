@@ -94,10 +94,6 @@ namespace GoogleMobileAds.Api
             });
         }
 
-        public void Show()
-        {
-        }
-
         public void Hide()
         {
         }

@@ -29,17 +29,6 @@ namespace PlayFab
             return PlayFabTitle.AddVirtualCurrency(account, currency, amount);
         }
 
-        /// <summary>Adds currency to the account with this PlayFabId; returns the new balance.</summary>
-        public static int AddVirtualCurrency(string playFabId, int amount, string currency = "CO")
-        {
-            PlayFabTitle.Account account = PlayFabTitle.FindAccount(playFabId);
-            if (account == null)
-            {
-                throw new ArgumentException("PlayFabStandIn.AddVirtualCurrency: no account " + playFabId);
-            }
-            return PlayFabTitle.AddVirtualCurrency(account, currency, amount);
-        }
-
         /// <summary>Makes every later call of the named CloudScript function answer with a ScriptExecutionError
         /// whose Error is <paramref name="error"/> (and grant nothing); a null error makes it work again.</summary>
         public static void FailCloudScript(string functionName, string error)

@@ -1,6 +1,5 @@
 // Stand-in for the "Random From Distributions" asset: normal-distribution sampling within a confidence level, on UnityEngine.Random.
 using System;
-using UnityEngine;
 
 public static class RandomFromDistribution
 {

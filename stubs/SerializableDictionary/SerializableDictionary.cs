@@ -40,44 +40,9 @@ public class SerializableDictionary<TKey, TValue> : ISerializationCallbackReceiv
         get { return Dictionary.Count; }
     }
 
-    public Dictionary<TKey, TValue>.KeyCollection Keys
-    {
-        get { return Dictionary.Keys; }
-    }
-
-    public Dictionary<TKey, TValue>.ValueCollection Values
-    {
-        get { return Dictionary.Values; }
-    }
-
     public bool ContainsKey(TKey key)
     {
         return Dictionary.ContainsKey(key);
-    }
-
-    public bool TryGetValue(TKey key, out TValue value)
-    {
-        return Dictionary.TryGetValue(key, out value);
-    }
-
-    public void Add(TKey key, TValue value)
-    {
-        Dictionary.Add(key, value);
-    }
-
-    public bool Remove(TKey key)
-    {
-        return Dictionary.Remove(key);
-    }
-
-    public void Clear()
-    {
-        Dictionary.Clear();
-    }
-
-    public Dictionary<TKey, TValue>.Enumerator GetEnumerator()
-    {
-        return Dictionary.GetEnumerator();
     }
 
     public void OnBeforeSerialize()

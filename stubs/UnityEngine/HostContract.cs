@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: the hooks by which the parts of the engine stand-in join its player loop.
 // Unity has nothing like this file; see Host.cs for the host's surface.
-using System;
 
 namespace UnityEngine
 {

@@ -84,23 +84,11 @@ namespace UnityEngine
         internal bool m_IsDone;
         bool m_AllowSceneActivation = true;
 
-        public bool isDone
-        {
-            get { return m_IsDone; }
-        }
-
-        public float progress
-        {
-            get { return m_IsDone ? 1f : 0.9f; }
-        }
-
         public bool allowSceneActivation
         {
             get { return m_AllowSceneActivation; }
             set { m_AllowSceneActivation = value; }
         }
-
-        public int priority { get; set; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -360,18 +348,6 @@ namespace UnityEngine
                 }
             }
             entries.RemoveAll(e => e.cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (Entry e in entries)
-            {
-                if (!e.cancelled && ReferenceEquals(e.owner, owner) && (method == null || e.method == method))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         internal static void RunPass()

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: GameObject, a named holder of components in the scene hierarchy.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -11,10 +10,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal SceneData m_Scene;
         string m_Tag = "Untagged";
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, null)
         {
@@ -46,16 +41,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return (Transform)m_Components[0]; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
-        public Scene scene
-        {
-            get { return new Scene(IsAsset ? null : m_Scene); }
         }
 
         public string tag
@@ -192,18 +177,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (c.GetType().Name == type && !c.m_Destroyed)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -217,13 +190,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            CollectComponents(this, type, list, false, true);
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -232,11 +198,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -263,13 +224,6 @@ namespace UnityEngine
             return result;
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            CollectComponents(this, type, list, includeInactive, false);
-            return list.ToArray();
-        }
-
         public T GetComponentInParent<T>()
         {
             return (T)(object)GetComponentInParent(typeof(T));
@@ -292,22 +246,6 @@ namespace UnityEngine
                 t = t.m_Parent;
             }
             return null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            Transform t = transform;
-            while (t != null)
-            {
-                GameObject go = t.m_GameObject;
-                if (includeInactive || go.activeInHierarchy)
-                {
-                    list.AddRange(go.GetComponents<T>());
-                }
-                t = t.m_Parent;
-            }
-            return list.ToArray();
         }
 
         static void CollectComponents(GameObject go, Type type, List<Component> into, bool includeInactive, bool selfOnly)
@@ -360,45 +298,6 @@ namespace UnityEngine
         }
 
         // ---- finding ----
-
-        /// <summary>The first active object with this name; a name with '/' is a path from a root.</summary>
-        public static GameObject Find(string name)
-        {
-            if (name == null)
-            {
-                return null;
-            }
-            if (name.Contains("/"))
-            {
-                string path = name.TrimStart('/');
-                int slash = path.IndexOf('/');
-                string rootName = slash < 0 ? path : path.Substring(0, slash);
-                foreach (GameObject go in EngineCore.LiveGameObjects())
-                {
-                    if (go.transform.m_Parent == null && go.m_Name == rootName)
-                    {
-                        if (slash < 0)
-                        {
-                            return go;
-                        }
-                        Transform found = go.transform.Find(path.Substring(slash + 1));
-                        if (found != null && found.m_GameObject.activeInHierarchy)
-                        {
-                            return found.m_GameObject;
-                        }
-                    }
-                }
-                return null;
-            }
-            foreach (GameObject go in EngineCore.LiveGameObjects())
-            {
-                if (go.m_Name == name)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {

@@ -50,11 +50,6 @@ namespace UnityEngine
             return FindMethod(type, name, 0) ?? FindMethod(type, name, 1);
         }
 
-        internal static bool Has(object target, string name)
-        {
-            return FindMethod(target.GetType(), name, 0) != null;
-        }
-
         /// <summary>Calls a parameterless message if the object has it; exceptions are logged.</summary>
         internal static object Send(object target, string name)
         {

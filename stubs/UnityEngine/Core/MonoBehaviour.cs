@@ -43,16 +43,6 @@ namespace UnityEngine
             return Coroutines.Start(this, routine, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(this, c => ReferenceEquals(c.m_Routine, routine));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(this, c => ReferenceEquals(c, routine));
-        }
-
         public void StopCoroutine(string methodName)
         {
             Coroutines.Stop(this, c => c.m_MethodName == methodName);
@@ -68,29 +58,9 @@ namespace UnityEngine
             Invokes.Add(this, methodName, time, -1f);
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Invokes.Add(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Invokes.Cancel(this, null);
-        }
-
         public void CancelInvoke(string methodName)
         {
             Invokes.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Invokes.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
         }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: RectTransform, the layout rectangle of a UI object (plain values).
-using System;
 
 namespace UnityEngine
 {

@@ -248,16 +248,6 @@ namespace UnityEngine.SceneManagement
         {
             return handle;
         }
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return !a.Equals(b);
-        }
     }
 
     public static class SceneManager
@@ -273,11 +263,6 @@ namespace UnityEngine.SceneManagement
             SceneRegistry.RequestLoad(sceneName, mode);
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        }
-
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             return SceneRegistry.RequestLoad(sceneName, mode);
@@ -286,11 +271,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             return SceneRegistry.Unload(scene.m_Data);
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            return SceneRegistry.Unload(SceneRegistry.FindLoaded(sceneName));
         }
 
         public static Scene GetActiveScene()

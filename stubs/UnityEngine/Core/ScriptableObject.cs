@@ -26,16 +26,6 @@ namespace UnityEngine
         readonly byte[] m_Bytes;
         string m_Text;
 
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            m_Text = text ?? "";
-            m_Bytes = Encoding.UTF8.GetBytes(m_Text);
-        }
-
         internal TextAsset(byte[] bytes)
         {
             m_Bytes = bytes;
@@ -55,11 +45,6 @@ namespace UnityEngine
                 }
                 return m_Text;
             }
-        }
-
-        public byte[] bytes
-        {
-            get { return m_Bytes; }
         }
 
         public override string ToString()

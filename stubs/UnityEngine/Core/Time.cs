@@ -52,11 +52,6 @@ namespace UnityEngine
             set { s_TimeScale = Math.Max(0f, value); }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)s_UnscaledTime; }
-        }
-
         public static float unscaledDeltaTime
         {
             get { return s_UnscaledDeltaTime; }

@@ -204,11 +204,11 @@ namespace UnityEngine
                 m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
         }
 
-        public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
+        public bool Equals(Matrix4x4 other)
         {
             for (int i = 0; i < 16; i++)
             {
-                if (a[i] != b[i])
+                if (this[i] != other[i])
                 {
                     return false;
                 }
@@ -216,12 +216,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool operator !=(Matrix4x4 a, Matrix4x4 b)
-        {
-            return !(a == b);
-        }
-
-        public bool Equals(Matrix4x4 other) { return this == other; }
         public override bool Equals(object other) { return other is Matrix4x4 && Equals((Matrix4x4)other); }
         public override int GetHashCode() { return GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1); }
 

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: the global random number generator (one seedable stream).
-using System;
 
 namespace UnityEngine
 {

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: a ray (origin and unit direction).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {

@@ -78,17 +78,7 @@ namespace UnityEngine
             set { height = value - y; }
         }
 
-        public static bool operator ==(Rect a, Rect b)
-        {
-            return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
-        }
-
-        public static bool operator !=(Rect a, Rect b)
-        {
-            return !(a == b);
-        }
-
-        public bool Equals(Rect other) { return this == other; }
+        public bool Equals(Rect other) { return x == other.x && y == other.y && width == other.width && height == other.height; }
         public override bool Equals(object other) { return other is Rect && Equals((Rect)other); }
         public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
 

@@ -225,12 +225,6 @@ namespace UnityEngine
             get { return length > 0f ? speed / length : 0f; }
             set { speed = value * length; }
         }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
     }
 
     /// <summary>Legacy animation: Play runs a clip (by name, or the default clip) for its length
@@ -255,11 +249,6 @@ namespace UnityEngine
         {
             AnimationState state = State(name);
             return state != null && state.enabled;
-        }
-
-        public bool Play(PlayMode mode = PlayMode.StopSameLayer)
-        {
-            return clip != null && Play(clip.name, mode);
         }
 
         public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)

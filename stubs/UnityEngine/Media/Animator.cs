@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: the Animator (parameters, played state, timed animation events).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -80,17 +79,6 @@ namespace UnityEngine
         {
             object value;
             return parameters.TryGetValue(name, out value) && value is bool && (bool)value;
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            parameters[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            object value;
-            return parameters.TryGetValue(name, out value) && value is float ? (float)value : 0f;
         }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)

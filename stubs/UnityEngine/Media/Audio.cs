@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: audio clips and sources (no sound; playing lasts the clip's length).
-using System;
 
 namespace UnityEngine
 {
@@ -45,12 +44,6 @@ namespace UnityEngine
         {
             time = 0f;
             playing = clip != null;
-        }
-
-        public void Stop()
-        {
-            playing = false;
-            time = 0f;
         }
 
         public void Pause()

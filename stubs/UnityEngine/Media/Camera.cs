@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: the camera and its perspective projection maths.
-using System;
 
 namespace UnityEngine
 {

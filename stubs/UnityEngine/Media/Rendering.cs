@@ -6,12 +6,6 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        public static Shader Find(string name)
-        {
-            Shader shader = new Shader();
-            shader.name = name;
-            return shader;
-        }
     }
 
     /// <summary>Holds the property values set on it, by name.</summary>
@@ -180,14 +174,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public Material sharedMaterial;
-
-        public Material material
-        {
-            get { return sharedMaterial; }
-            set { sharedMaterial = value; }
-        }
     }
 
     public class MeshRenderer : Renderer

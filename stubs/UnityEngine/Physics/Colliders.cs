@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: colliders, their world bounds and ray tests.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -209,16 +208,6 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Collider collider;
-
-        public Transform transform
-        {
-            get { return collider != null ? collider.transform : null; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider != null ? collider.attachedRigidbody : null; }
-        }
     }
 
     /// <summary>What OnCollisionEnter receives: the other collider and its body.</summary>
@@ -226,20 +215,5 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 relativeVelocity;
-
-        public GameObject gameObject
-        {
-            get { return collider != null ? collider.gameObject : null; }
-        }
-
-        public Transform transform
-        {
-            get { return collider != null ? collider.transform : null; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider != null ? collider.attachedRigidbody : null; }
-        }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: the physics step (moving bodies, first-contact messages) and ray queries.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,11 +12,6 @@ namespace UnityEngine
             RaycastHit[] hits = RaycastAll(ray, maxDistance);
             hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
             return hits.Length > 0;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance);
         }
 
         /// <summary>Every enabled collider of an active object that the ray meets, nearest first.</summary>

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: the rigid body that the physics step moves.
-using System;
 
 namespace UnityEngine
 {
@@ -22,7 +21,6 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool detectCollisions = true;
         public float mass = 1f;
-        public float drag;
         public float maxAngularVelocity = 7f;
 
         public Vector3 angularVelocity
@@ -31,26 +29,9 @@ namespace UnityEngine
             set { angularVelocity_ = Vector3.ClampMagnitude(value, maxAngularVelocity); }
         }
 
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return transform.rotation; }
-            set { transform.rotation = value; }
-        }
-
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             velocity += Change(force, mode);
-        }
-
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force)
-        {
-            AddForce(new Vector3(x, y, z), mode);
         }
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)

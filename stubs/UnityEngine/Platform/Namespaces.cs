@@ -17,25 +17,11 @@ namespace UnityEngine.Assertions
     }
 }
 
-namespace UnityEngine.SocialPlatforms
-{
-    /// <summary>Unity's social-platform interface; the game imports the namespace but uses nothing in it.</summary>
-    public interface ISocialPlatform
-    {
-    }
-}
-
 namespace UnityEngine.Serialization
 {
-    /// <summary>Marks a field that was saved under another name.</summary>
+    /// <summary>Marks a field that was saved under another name; the game imports the namespace but uses nothing in it.</summary>
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class FormerlySerializedAsAttribute : Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-            this.oldName = oldName;
-        }
-
-        public string oldName { get; }
     }
 }

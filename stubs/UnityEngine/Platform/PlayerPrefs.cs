@@ -38,12 +38,6 @@ namespace UnityEngine
             return value is int ? (int)value : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object value = Get(key);
-            return value is float ? (float)value : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             object value = Get(key);
@@ -51,11 +45,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value)
-        {
-            Set(key, value);
-        }
-
-        public static void SetFloat(string key, float value)
         {
             Set(key, value);
         }

@@ -32,12 +32,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void Clear()
-        {
-            vertices.Clear();
-            indices.Clear();
-        }
-
         public void PopulateUIVertex(ref UIVertex vertex, int i)
         {
             vertex = vertices[i];
