@@ -148,9 +148,10 @@ namespace UnityEngine
                             continue;
                         }
                         time = float.PositiveInfinity;
+                        List<(Vector3 min, Vector3 max)> otherPieces = other.Pieces();
                         foreach ((Vector3 min, Vector3 max) mine in ownPieces)
                         {
-                            foreach ((Vector3 min, Vector3 max) theirs in other.Pieces())
+                            foreach ((Vector3 min, Vector3 max) theirs in otherPieces)
                             {
                                 float pieceTime;
                                 Vector3 pieceNormal;
