@@ -108,9 +108,8 @@ public class CPUPlayer_Test : MonoBehaviour
       if (player.ActiveDart.HasHitDartboard())
         isFlightOver = true;
 
-      // deltaTime is only the last frame's time while each wait lasts 0.1 s, so the limit runs
-      // longer than 5 real seconds.
-      flightTimeLimit -= Time.deltaTime;
+      // Each pass waits 0.1 seconds, so the limit counts down by that much.
+      flightTimeLimit -= 0.1f;
       if (flightTimeLimit <= 0.0f)
       {
         Debug.LogWarning("Flight time limit expired");

@@ -456,7 +456,7 @@ public class Dart : MonoBehaviour
         // obliquely.
         float dot = Vector3.Dot(transform.forward, -dartboard.transform.forward);
         Vector3 force = Vector3.Project(rigidBody.velocity, transform.forward);
-        float dist = force.magnitude;
+        float dist = Vector3.Dot(force, transform.forward);
         float product = dist * dot;
 
         // A negative product means the velocity opposes the dart's forward relative to the board.

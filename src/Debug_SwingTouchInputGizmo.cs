@@ -55,11 +55,11 @@ public class Debug_SwingTouchInputGizmo : MonoBehaviour {
 		rt.anchorMax = Vector2.zero;
 
 		// Both anchors at the bottom-left corner, so anchoredPosition is measured from that
-		// corner. The centre is scaled by the canvas scaleFactor, but the size below is not.
-		rt.anchoredPosition = player.swingInputRect.center * swingInputRectImage.canvas.scaleFactor;
+		// corner. The rect is in screen pixels, so centre and size are divided by the canvas scaleFactor.
+		rt.anchoredPosition = player.swingInputRect.center / swingInputRectImage.canvas.scaleFactor;
 
-		rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, player.swingInputRect.width);
-		rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, player.swingInputRect.height);
+		rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, player.swingInputRect.width / swingInputRectImage.canvas.scaleFactor);
+		rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, player.swingInputRect.height / swingInputRectImage.canvas.scaleFactor);
 
 		Debug.Log("Swing Input Rect = " + player.swingInputRect);
 	}

@@ -221,6 +221,11 @@ public class GameController : MonoBehaviour, InputObserver {
 			if (pauseUI == null) {
 				// Load pause UI
 				AuxObjectLoader.LoadObject(Scene.UIObject_Pause.GetStringValue(), delegate (GameObject loadedObject) {
+					// A pause asked for again while loading loads a second copy; only the first is kept.
+					if (this.pauseUI != null) {
+						Destroy(loadedObject);
+						return;
+					}
 					this.pauseUI = loadedObject.GetComponent<PauseUIController>();
 					this.pauseUI.Configure(matchState);
 					this.pauseUI.Show ();

@@ -19,6 +19,7 @@ public class PauseUIController : MonoBehaviour {
 		// Stats only apply to X01, so other rules hide the panel.
 		if (statsUI != null) {
 			if (matchState.gameRules == Bullsi.GameRules.X01) {
+				statsUI.gameObject.SetActive(true);
 				statsUI.ConfigureWithMatchInfos(matchState.matchInfos);
 			} else {
 				statsUI.gameObject.SetActive(false);

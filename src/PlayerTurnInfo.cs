@@ -22,9 +22,8 @@ public class PlayerTurnInfo : BitStore.Serializable
     {
       if (count > 0)
         summary += "  ";
-      // Assumes every throw has a numberHit; a throw added with AddThrow() and not yet scored has
-      // none.
-      summary += throwInfo.numberHit.ToString();
+      // A throw added with AddThrow() and not yet scored has no numberHit and adds nothing.
+      summary += throwInfo.numberHit;
       ++count;
     }
     return summary;

@@ -20,7 +20,7 @@ public class ProfileBox : MonoBehaviour {
 		if (profile.photo != null) {
 			Texture2D t = profile.photo;
 			Rect rect = new Rect(0, 0, t.width, t.height);
-			Vector2 pivot = new Vector2(t.width/2, t.height/2);
+			Vector2 pivot = new Vector2(0.5f, 0.5f);
 			Sprite sprite = Sprite.Create(profile.photo, rect, pivot);
 			profilePicture.sprite = sprite;
 		}
@@ -46,7 +46,7 @@ public class ProfileBox : MonoBehaviour {
 		}
 		case Bullsi.GameRules.Practice: {
 			int score = PracticeScorer.TurnPointsScored(legInfo);
-			runningScoreLabel.text = ScoreFormatter.UnlocalisedScoreDescription(score);
+			runningScoreLabel.LocaliseAndSetText(ScoreFormatter.UnlocalisedScoreDescription(score));
 			break;
 		}}
 	}

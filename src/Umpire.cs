@@ -132,7 +132,7 @@ public class Umpire : MonoBehaviour, InputObserver {
         var players = gameController.players;
         // A new set is opened when none exists yet or when the last one has a result; a new leg
         // likewise, always starting at the match's starting score.
-        if ((sampleMatchInfo.LastSet == null) || (sampleMatchInfo.result != ePlayResult.StillPlaying)) {
+        if ((sampleMatchInfo.LastSet == null) || (sampleMatchInfo.LastSet.result != ePlayResult.StillPlaying)) {
             foreach (var player in players) {
                 player.NewSet();
             }

@@ -137,6 +137,20 @@ public class ActionReplayTests
     }
 
     [Fact]
+    public void ASecondTakeInOneSequenceStartsWhereTheFirstEnded()
+    {
+        var recorder = new QUAVITO.ActionReplay.ActionReplayRecorder();
+        var sequence = new QUAVITO.ActionReplay.ActionReplaySequence(10f);
+        var objects = new QUAVITO.ActionReplay.ActionReplayObject[] { NewDart().GetComponent<BullsiActionReplayObject>() };
+        var sources = new QUAVITO.ActionReplay.ActionReplayAudioSource[0];
+        recorder.StartRecording(sequence, objects, sources);
+        recorder.InternalUpdate(0.5f);
+        recorder.StopRecording();
+        recorder.StartRecording(sequence, objects, sources);
+        Assert.Equal(0.5f, sequence.Duration);
+    }
+
+    [Fact]
     public void ATurnWithAThrowNotRecordedToTheEndCannotBeReplayed()
     {
         var turn = new PlayerTurnInfo();

@@ -168,6 +168,8 @@ public class MatchTests
         Start(GameType.Practice, GameRules.X01, 501, 1, Bullsi.CPUProfile.GlenDurrant.LoadConfig());
         Assert.True(Host.RunUntil(() => Watch() && turns.Count == 2, 60f));
         game.PauseGame();
+        // asked again before the pause screen has loaded
+        game.PauseGame();
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Host.RunUntil(() => game.IsPaused, 1f));
         float time = Time.time;
@@ -181,6 +183,7 @@ public class MatchTests
         game.UnPauseGame();
         Assert.Equal(1f, Time.timeScale);
         Assert.False(game.IsPaused);
+        Assert.Empty(Object.FindObjectsOfType<PauseUIController>());
         Host.Step(1f);
         Assert.True(Time.time > time);
     }

@@ -164,7 +164,7 @@ namespace QUAVITO.ActionReplay {
 			}
 
 			if (playerDelegate != null) {
-				playerDelegate(this, eActionReplayPlayerMsg.StartedPlayback);
+				playerDelegate(this, eActionReplayPlayerMsg.ResumedPlayback);
 			}
 		}
 

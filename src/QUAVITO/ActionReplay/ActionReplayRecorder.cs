@@ -61,7 +61,7 @@ namespace QUAVITO.ActionReplay {
 
 			// start recording and record initial key frame
 			this.isRecording = true;
-			this.RecordKeyFrame(0.0f);			
+			this.RecordKeyFrame(this.timeInterval);			
 		}
 
 		public void StopRecording() {
