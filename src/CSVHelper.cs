@@ -40,8 +40,8 @@ public class CSVHelper
 		#region Internals
 
 		/// <summary>
-		/// Quotes a field only if it holds a comma or a double quote, and doubles any embedded
-		/// quotes. For example, say "hi", becomes "say ""hi""", and a,b becomes "a,b".
+		/// Quotes a field only if it holds a comma, a line break or a double quote, and doubles any
+		/// embedded quotes. For example, say "hi", becomes "say ""hi""", and a,b becomes "a,b".
 		/// </summary>
 		private string escapeField(string field)
 		{
@@ -49,7 +49,7 @@ public class CSVHelper
 
 			string escapedField = field;
 
-			if (escapedField.Contains(","))
+			if (escapedField.Contains(",") || escapedField.Contains("\n") || escapedField.Contains("\r"))
 			{
 				doSurround = true;
 			}
