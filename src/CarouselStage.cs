@@ -253,7 +253,7 @@ public class CarouselStage : MonoBehaviour, InputObserver {
 		if (kiddos.Length == 0) { return; }
 
 		int left = Mathf.Min(Mathf.FloorToInt(scrollPosition), kiddos.Length - 1);
-		int right = Mathf.CeilToInt(scrollPosition);
+		int right = Mathf.Max(Mathf.CeilToInt(scrollPosition), 0);
 		// Searches outward from the current position, checking right before left at each step. On
 		// a whole-number position both sides start at the same child.
 		while (left >= 0 || right < kiddos.Length) {

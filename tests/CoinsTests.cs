@@ -227,6 +227,16 @@ public class CoinsTests
         Assert.Empty(shop.shaftsCarousel.Children);
         Assert.Equal(new[] { ProBarrel }, Listed(shop.barrelsCarousel));
 
+        // The row flicked back past its first item, and its folder button tapped while it still moves: the new item
+        CarouselStage flights = shop.flightsCarousel;
+        flights.InputBegan(Vector3.zero);
+        Host.Step(0.02f);
+        flights.InputMoved(Vector3.zero, new Vector3(600f, 0f, 0f), 0.02f);
+        flights.InputEnded(Vector3.zero);
+        Host.Step(0.1f);
+        shop.FolderButtonPushed(shop.folderButtons[0]);
+        Assert.True(Host.RunUntil(() => flights.SelectedChild == flights.Children[1], 2f));
+
         // The last of a row bought: the purchasing screen closes and the row's other item is selected
         shop.flightsCarousel.SelectChild(1, false);
         Host.Step(0.1f);
