@@ -95,5 +95,7 @@ public class HowToPlayController : MonoBehaviour {
 	
 	private void OnError (MediaPlayerCtrl.MEDIAPLAYER_ERROR errorCode, MediaPlayerCtrl.MEDIAPLAYER_ERROR errorCodeExtra) { 
 		Debug.LogWarning ("Media player error: " + errorCode);
+		// The video will not end the tutorial now, so the finish button must let the player leave.
+		finishButton.enabled = true;
 	}
 }

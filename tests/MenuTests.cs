@@ -239,6 +239,18 @@ public class MenuTests
     }
 
     [Fact]
+    public void AFirstTimePlayerMayLeaveHowToPlayWhenItsVideoFails()
+    {
+        MenuHost.Reset();
+        Load(Scene.HowToPlay);
+        HowToPlayController howToPlay = Object.FindObjectOfType<HowToPlayController>();
+        Assert.False(howToPlay.finishButton.enabled);
+
+        howToPlay.mediaPlayer.OnVideoError(MediaPlayerCtrl.MEDIAPLAYER_ERROR.MEDIA_ERROR_IO, MediaPlayerCtrl.MEDIAPLAYER_ERROR.MEDIA_ERROR_UNKNOWN);
+        Assert.True(howToPlay.finishButton.enabled);
+    }
+
+    [Fact]
     public void TournamentItemPlaysResumesItsSaveAndRestartsAfterAWarning()
     {
         MenuHost.Reset();
