@@ -37,12 +37,15 @@ public class UIGradient : BaseMeshEffect {
 		if (text != null && text.fontSize < uiElementHeight)
 			uiElementHeight = text.fontSize;
 
+		// A zero-height mesh has no gradient to spread, and dividing by its height would give NaN.
+		if (uiElementHeight <= 0)
+			return;
+
 		UIVertex uiVertex = new UIVertex();
 		for (int i = 0; i < helper.currentVertCount; i++)
 		{
 			helper.PopulateUIVertex(ref uiVertex, i);
 
-			// A zero-height mesh divides by zero here.
 			float uvY = (uiVertex.position.y - bottomY) / uiElementHeight;
 			// PingPong runs 0 to 1 then back, so repeats alternate direction instead of jumping.
 			uvY = Mathf.PingPong (uvY, 1); // make repeat pattern

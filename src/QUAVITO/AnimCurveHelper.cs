@@ -71,7 +71,7 @@ namespace QUAVITO {
 
 		// if this isn't working try switching the tangent modes to ANYTHING other than free smooth
 		public static void ConvertCurveToSmooth(AnimationCurve curve) {
-			for (int i = 0; i < curve.keys.Length-1; i++) {
+			for (int i = 0; i < curve.keys.Length; i++) {
 				curve.SmoothTangents(i, 0);
 			}
 		}

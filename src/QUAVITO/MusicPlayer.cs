@@ -64,8 +64,8 @@ namespace QUAVITO {
 				return;
 			}
 
-			// Time step is at least 1/60 s, so fading keeps moving even at very small frame times.
-			float deltaVolume = Mathf.Max( Time.deltaTime, 1f/60f );
+			// Each frame counts for its own time, so fading keeps its rate at any frame rate.
+			float deltaVolume = Time.deltaTime;
 			// Volume changes 0.2 per second, so fading in to 0.35 from silence takes about 1.75 s.
 			float changeAmount = 0.2f * deltaVolume;
 			
