@@ -64,8 +64,9 @@ namespace QUAVITO {
 				return;
 			}
 
-			// Each frame counts for its own time, so fading keeps its rate at any frame rate.
-			float deltaVolume = Time.deltaTime;
+			// Each frame counts for its own real time, so fading keeps its rate at any frame rate and
+			// goes on while the game is paused.
+			float deltaVolume = Time.unscaledDeltaTime;
 			// Volume changes 0.2 per second, so fading in to 0.35 from silence takes about 1.75 s.
 			float changeAmount = 0.2f * deltaVolume;
 			
