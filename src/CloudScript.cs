@@ -32,7 +32,7 @@ public class CloudScript {
 
     /// <summary>
     /// Asks the server to move the guest account fromPlayFabId onto the signed-in player. Success
-    /// fires whenever the call returns, without inspecting the result's contents.
+    /// fires when the script ran without error; a script error goes to onError.
     /// </summary>
     public static void TransferGuestAccount(string fromPlayFabId, Action onSuccess, Action<PlayFabError> onError) {
         var args = new {
@@ -42,7 +42,11 @@ public class CloudScript {
             CloudScript.Function.TransferGuestAccount, 
             args,
             (ExecuteCloudScriptResult result) => {
-                if (onSuccess != null) {
+                if (result.Error != null) {
+                    if (onError != null) {
+                        onError(new PlayFabError { Error = PlayFabErrorCode.Unknown, ErrorMessage = result.Error.Error + ", " + result.Error.Message });
+                    }
+                } else if (onSuccess != null) {
                     onSuccess();
                 }
             },

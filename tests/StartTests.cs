@@ -140,6 +140,12 @@ public class StartTests
 
         Assert.False(LogIn(PlayFabLoginManager.LoginWithGoogle));
 
+        // The server fails to move a guest's data to the new Facebook account
+        LogIn(PlayFabLoginManager.LoginWithDeviceID);
+        FBStandIn.CancelLogins = false;
+        PlayFabStandIn.FailCloudScript("transferGuestAccount", "Refused");
+        Assert.False(LogInWithFacebook());
+
         Assert.False(PlayFabLoginManager.IsLoggedIn);
         Assert.Equal(LoginType.Offline, ProfileManager.currentProfile.loginType);
     }
