@@ -312,8 +312,11 @@ public class PlayFabProfile: Profile, OnlineProfile
             delegate(UpdateUserDataResult result)
             {
                 // Pending keys are cleared only on success, so a failed save is sent again on the
-                // next Save.
-                pendingKeys.Clear();
+                // next Save; only keys still holding the values sent are cleared, so a change made
+                // while the request was on its way goes with the next Save.
+                foreach (var change in changes)
+                    if (localDataStore[change.Key] == change.Value)
+                        pendingKeys.Remove(change.Key);
                 if (success != null)
                     success(this);
             },

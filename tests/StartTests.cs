@@ -161,7 +161,10 @@ public class StartTests
         player.darts = new[] { dart, DartConfig.DefaultDart() };
         bool saved = false;
         player.Save(() => saved = true);
+        player.nickname = "Ace"; // changed while the save is on its way, then saved again
         Host.RunUntil(() => saved, 2f);
+        player.Save();
+        Host.Step(0.2f);
 
         PlayFabProfile fresh = new PlayFabProfile(player.membershipId, LoginType.Facebook);
         fresh.DownloadPlayFabUserInfo();
@@ -169,6 +172,7 @@ public class StartTests
 
         Assert.Equal("Sam", fresh.firstName);
         Assert.Equal("Player", fresh.surname);
+        Assert.Equal("Ace", fresh.nickname);
         Assert.Equal(2, fresh.darts.Length);
         Assert.Equal(dart.shaft, fresh.darts[0].shaft);
         Assert.Equal(dart.barrel, fresh.darts[0].barrel);
