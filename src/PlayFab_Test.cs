@@ -172,11 +172,11 @@ public class PlayFab_Test : MonoBehaviour
 		// CloudScript returns arbitrary results, so you have to evaluate them one step and one parameter at a time
 		Debug.Log("Cloud Script: '" + result.FunctionName + ", Rev " + result.Revision + "' executed");
 		
-		// Assumes FunctionResult is a JSON object; a result of any other shape makes this null and
-		// the ContainsKey call throws.
+		// A result that is not a JSON object, or none when the function failed, makes this null
+		// and counts as no reward.
 		JsonObject metricJsonObj = result.FunctionResult as JsonObject;
 		
-		if (metricJsonObj.ContainsKey( "reward" ))
+		if (metricJsonObj != null && metricJsonObj.ContainsKey( "reward" ))
 		{
 			var reward = metricJsonObj["reward"] as JsonObject;
 			// Prints currency and change side by side, e.g. "CO15" for a 15 coin reward.

@@ -396,6 +396,10 @@ public class DeveloperSceneTests
         Assert.Contains("TelnoLix", log);
         Assert.Contains("No reward given", log);
         Assert.DoesNotContain("Exception", log);
+        // A function that fails answers with no result; its error is still printed
+        PlayFab.PlayFabStandIn.FailCloudScript("helloWorld", "Refused");
+        log = Log(() => { test.TestCloudScriptButtonPushed(); Host.Step(1f); });
+        Assert.Contains("Error: Refused", log);
 
         test.LogoutButtonPushed();
         Assert.True(test.loginButtons[1].activeSelf && !test.logoutButton.activeSelf && !test.testButtons[0].activeSelf);
