@@ -76,7 +76,7 @@ public class CoinBank : MonoBehaviour {
 			Hide();
 		} else {
 			DisplayBalance(newProfile.coins);
-			Hide();
+			Show();
 		}
 	}
 	#endregion

@@ -72,7 +72,7 @@ public class CoinsTests
 
     static CoinBank Bank(GameObject parent)
     {
-        CoinBank bank = MenuHost.Add<CoinBank>(parent, "Coin Bank");
+        CoinBank bank = MenuHost.Add<Animator>(parent, "Coin Bank").gameObject.AddComponent<CoinBank>();
         bank.amountLabel = MenuHost.Add<Text>(bank.gameObject, "Amount");
         return bank;
     }
@@ -167,6 +167,7 @@ public class CoinsTests
         OnlineProfile player = StartAsGuest();
         CoinBank bank = Bank(null);
         Host.Step(0.1f);
+        Assert.True(bank.GetComponent<Animator>().GetBool("IsVisible")); // a player's balance shows
         bank.ButtonPushed();
         GetCoinsController getCoins = Find<GetCoinsController>();
 
