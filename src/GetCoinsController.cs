@@ -126,8 +126,8 @@ public class GetCoinsController : MonoBehaviour {
 
 	#region PublicMethods
 	public void RewardedVideoCellPushed() {
-		// The screen fades out before the ad opens; the closed handlers below fade it back in over
-		// 0.5 s.
+		// The screen fades out before the ad opens; the closed handlers below, and the offer wall's
+		// show-failed one, fade it back in over 0.5 s.
 		SceneFader.FadeOutWithCompletion(delegate() {
 			Supersonic.Agent.showRewardedVideo("GetCoinsBox");
 		});
@@ -167,6 +167,7 @@ public class GetCoinsController : MonoBehaviour {
 	}
 	
 	void OnOfferwallShowFailEvent(SupersonicError error) {
+		SceneFader.FadeIn(0.5f);
 	}
 	
 	void OnOfferwallAdCreditedEvent(Dictionary<string, object> dict) {

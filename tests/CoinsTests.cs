@@ -177,6 +177,14 @@ public class CoinsTests
         Animator fader = Object.FindObjectOfType<SceneFader>().animator;
         Assert.True(Host.RunUntil(() => fader.GetCurrentAnimatorStateInfo(0).IsName("screen_fading_in"), 1f));
 
+        // An offer wall that fails to show fades the screen back in
+        Environment.SetEnvironmentVariable("SUPERSONIC_STANDIN_OFFERWALL_FAIL", "1");
+        getCoins.OfferWallCellPushed();
+        Assert.True(fader.GetCurrentAnimatorStateInfo(0).IsName("screen_fading_out"));
+        Host.Step(0.6f);
+        Environment.SetEnvironmentVariable("SUPERSONIC_STANDIN_OFFERWALL_FAIL", null);
+        Assert.True(Host.RunUntil(() => fader.GetCurrentAnimatorStateInfo(0).IsName("screen_fading_in"), 2f));
+
         // Back in the app, Get Coins fetches what was credited meanwhile and the bank shows it
         PlayFabStandIn.AddVirtualCurrency(5);
         Host.ApplicationPause(true);

@@ -137,6 +137,14 @@ public class SupersonicEvents : MonoBehaviour
         }
     }
 
+    internal static void RaiseOfferwallShowFail(SupersonicError error)
+    {
+        if (onOfferwallShowFailEvent != null)
+        {
+            onOfferwallShowFailEvent(error);
+        }
+    }
+
     internal static void RaiseOfferwallAdCredited(Dictionary<string, object> credit)
     {
         if (onOfferwallAdCreditedEvent != null)
@@ -202,9 +210,15 @@ public class Supersonic
     }
 
     /// <summary>Opened, then closed, each on a later frame; the next getOfferwallCredits pays
-    /// SUPERSONIC_STANDIN_OFFERWALL_CREDITS (default 0: nothing).</summary>
+    /// SUPERSONIC_STANDIN_OFFERWALL_CREDITS (default 0: nothing). With SUPERSONIC_STANDIN_OFFERWALL_FAIL=1
+    /// it fails to show, on a later frame.</summary>
     public void showOfferwall(string placementName)
     {
+        if (ReadSetting("SUPERSONIC_STANDIN_OFFERWALL_FAIL", 0) == 1)
+        {
+            Host.Post(() => SupersonicEvents.RaiseOfferwallShowFail(new SupersonicError(509, "No ads to show")));
+            return;
+        }
         Host.Post(() =>
         {
             SupersonicEvents.RaiseOfferwallOpened();
