@@ -153,12 +153,12 @@ namespace QUAVITO.Monetisation
 	
 		private string BannerAdUnitID
 		{
-			get { return android_BannerAdUnitID; }
+			get { return Application.platform == RuntimePlatform.IPhonePlayer ? iOS_BannerAdUnitID : android_BannerAdUnitID; }
 		}
 
 		private string InterstitialAdUnitID
 		{
-			get { return android_InterstitialAdUnitID; }
+			get { return Application.platform == RuntimePlatform.IPhonePlayer ? iOS_InterstitialAdUnitID : android_InterstitialAdUnitID; }
 		}
 		
 		private string[] TestDeviceIDs
