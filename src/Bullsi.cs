@@ -245,7 +245,7 @@ public static class Bullsi
 			DartConfig newDartConfig = new DartConfig();
 			newDartConfig.flight = DartFlight.StandardYellow;
 			newDartConfig.shaft = DartShaft.PlasticBlack;
-			newDartConfig.barrel = DartBarrel.AluminiumStandard;
+			newDartConfig.barrel = DartBarrel.BrassStandard;
 			return newDartConfig;
 		}
 	}
