@@ -269,7 +269,7 @@ public class PlayFabProfile: Profile, OnlineProfile
                 {
                     UserDataRecord record = keyObj.Value;
                     // Server values overwrite local ones key by key; a key that is only local
-                    // stays, and its pending flag is cleared below.
+                    // stays, and keeps its pending flag below.
                     localDataStore[keyObj.Key] = record.Value;
                 }
                 // Progress is rebuilt from the "Progress:" keys just copied into the store, so
@@ -287,7 +287,7 @@ public class PlayFabProfile: Profile, OnlineProfile
 
                 // The freshly downloaded data counts as saved, so nothing downloaded is written
                 // back on the next Save.
-                pendingKeys.Clear();
+                pendingKeys.ExceptWith(ud.Keys);
 
                 ProfileManager.SendProfileUpdatedEvent();
                 deferUpdateEvents = false;
