@@ -125,9 +125,9 @@ public class PlayerCardConfigurator : MonoBehaviour
         {
             var texture = profile.photo;
             Rect rec = new Rect(0f, 0f, texture.width, texture.height);
-            // This pivot is set in pixels, but Sprite.Create reads it as a fraction of the rect,
-            // so a 256x256 photo gets pivot (128,128).
-            Vector2 pivot = new Vector2(texture.width / 2, texture.height / 2);
+            // Sprite.Create reads the pivot as a fraction of the rect, so (0.5,0.5) is the
+            // photo's centre.
+            Vector2 pivot = new Vector2(0.5f, 0.5f);
             Sprite photoSprite = Sprite.Create(profile.photo, rec, pivot);
             photoUIObject.sprite = photoSprite;
         }

@@ -48,7 +48,7 @@ public class ProfilesUI : MonoBehaviour {
 				if (profile != null && profile.photo != null) {
 					Texture2D t = profile.photo;
 					Rect rect = new Rect(0, 0, t.width, t.height);
-					Vector2 pivot = new Vector2(t.width/2, t.height/2);
+					Vector2 pivot = new Vector2(0.5f, 0.5f);
 					Sprite sprite = Sprite.Create(profile.photo, rect, pivot);
 					profilePictures[i].sprite = sprite;
 				}
