@@ -72,7 +72,7 @@ public class CoinsTests
 
     static CoinBank Bank(GameObject parent)
     {
-        CoinBank bank = MenuHost.Add<CoinBank>(parent, "Coin Bank");
+        CoinBank bank = MenuHost.Add<Animator>(parent, "Coin Bank").gameObject.AddComponent<CoinBank>();
         bank.amountLabel = MenuHost.Add<Text>(bank.gameObject, "Amount");
         return bank;
     }
@@ -167,6 +167,7 @@ public class CoinsTests
         OnlineProfile player = StartAsGuest();
         CoinBank bank = Bank(null);
         Host.Step(0.1f);
+        Assert.True(bank.GetComponent<Animator>().GetBool("IsVisible")); // a player's balance shows
         bank.ButtonPushed();
         GetCoinsController getCoins = Find<GetCoinsController>();
 
@@ -175,6 +176,14 @@ public class CoinsTests
         Assert.Equal("10", bank.amountLabel.text);
         Animator fader = Object.FindObjectOfType<SceneFader>().animator;
         Assert.True(Host.RunUntil(() => fader.GetCurrentAnimatorStateInfo(0).IsName("screen_fading_in"), 1f));
+
+        // An offer wall that fails to show fades the screen back in
+        Environment.SetEnvironmentVariable("SUPERSONIC_STANDIN_OFFERWALL_FAIL", "1");
+        getCoins.OfferWallCellPushed();
+        Assert.True(fader.GetCurrentAnimatorStateInfo(0).IsName("screen_fading_out"));
+        Host.Step(0.6f);
+        Environment.SetEnvironmentVariable("SUPERSONIC_STANDIN_OFFERWALL_FAIL", null);
+        Assert.True(Host.RunUntil(() => fader.GetCurrentAnimatorStateInfo(0).IsName("screen_fading_in"), 2f));
 
         // Back in the app, Get Coins fetches what was credited meanwhile and the bank shows it
         PlayFabStandIn.AddVirtualCurrency(5);

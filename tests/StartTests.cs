@@ -140,6 +140,12 @@ public class StartTests
 
         Assert.False(LogIn(PlayFabLoginManager.LoginWithGoogle));
 
+        // The server fails to move a guest's data to the new Facebook account
+        LogIn(PlayFabLoginManager.LoginWithDeviceID);
+        FBStandIn.CancelLogins = false;
+        PlayFabStandIn.FailCloudScript("transferGuestAccount", "Refused");
+        Assert.False(LogInWithFacebook());
+
         Assert.False(PlayFabLoginManager.IsLoggedIn);
         Assert.Equal(LoginType.Offline, ProfileManager.currentProfile.loginType);
     }
@@ -155,7 +161,10 @@ public class StartTests
         player.darts = new[] { dart, DartConfig.DefaultDart() };
         bool saved = false;
         player.Save(() => saved = true);
+        player.nickname = "Ace"; // changed while the save is on its way, then saved again
         Host.RunUntil(() => saved, 2f);
+        player.Save();
+        Host.Step(0.2f);
 
         PlayFabProfile fresh = new PlayFabProfile(player.membershipId, LoginType.Facebook);
         fresh.DownloadPlayFabUserInfo();
@@ -163,6 +172,7 @@ public class StartTests
 
         Assert.Equal("Sam", fresh.firstName);
         Assert.Equal("Player", fresh.surname);
+        Assert.Equal("Ace", fresh.nickname);
         Assert.Equal(2, fresh.darts.Length);
         Assert.Equal(dart.shaft, fresh.darts[0].shaft);
         Assert.Equal(dart.barrel, fresh.darts[0].barrel);
