@@ -22,13 +22,13 @@ public class CPUPlayerAI : MonoBehaviour
 
   public DartboardNumber CalcTargetNumber(PlayerLegInfo legInfo)
   {
-    int remainingScore = 0;
-    OutShot outShot = outshotManager.OutShotForTurn(legInfo, out remainingScore);
+    int nextIndex = 0;
+    OutShot outShot = outshotManager.OutShotForTurn(legInfo, out nextIndex);
     if (outShot != null)
     {
-      // remainingScore is used as an index into the outshot numbers, so it has to point at the
+      // nextIndex is used as an index into the outshot numbers, so it has to point at the
       // dart still to be thrown in this finish.
-      return outShot.numbers[remainingScore];
+      return outShot.numbers[nextIndex];
     }
     else
     {

@@ -66,14 +66,11 @@ public class CloseUpCamera : MonoBehaviour
 
   public void FocusOnNumber(DartboardNumber targetNumber, bool animated)
   {
-    DartboardNumber newTarget;
-
     // Force single 25 (Outer Bull) to focus on Double (Bullseye)
     if (targetNumber.singleValue == 25 && targetNumber.multiplier == 1)
     {
       // Copies the number before raising it to a double so the caller's object is left unchanged.
-      newTarget = new DartboardNumber(targetNumber);
-      targetNumber = newTarget;
+      targetNumber = new DartboardNumber(targetNumber);
       targetNumber.multiplier = 2;
     }
 
@@ -154,8 +151,7 @@ public class CloseUpCamera : MonoBehaviour
     if (targetNumber.multiplier == 3)
     {
       // Make a copy. We want to force the higher level functions to treat trebles as normal numbers
-      DartboardNumber newTarget = new DartboardNumber(targetNumber);
-      targetNumber = newTarget;
+      targetNumber = new DartboardNumber(targetNumber);
       targetNumber.multiplier = 1;
 
       // If we already threw two off the same triple, show a close up of the triple

@@ -70,7 +70,7 @@ public class Collision_Test : MonoBehaviour {
 		return points.ToArray();
 	}
 
-	private Vector3[] MicsTargetPoints() {
+	private Vector3[] MiscTargetPoints() {
 
 		List<Vector3> points = new List<Vector3>();
 
@@ -169,7 +169,7 @@ public class Collision_Test : MonoBehaviour {
 
 		ClearDarts();
 
-		Vector3[] targetPoints = MicsTargetPoints();
+		Vector3[] targetPoints = MiscTargetPoints();
 
 		for (int i = 0; i < targetPoints.Length; i++) {
 

@@ -63,9 +63,9 @@ public class DartBuilder : MonoBehaviour {
 
             // top and bottom are the capsule's ends on z: a capsule centred at 0 with a height of
             // 4 spans from -2 to 2.
-            float height = capsule.height / 2;
+            float halfHeight = capsule.height / 2;
             float center = capsule.center.z;
-            pieces.Add(new DartPieceExtremities { piece = piece, capsule = capsule, top = center - height, bottom = center + height });
+            pieces.Add(new DartPieceExtremities { piece = piece, capsule = capsule, top = center - halfHeight, bottom = center + halfHeight });
         }
 
         // All three parts are needed for the offsets; if any part fails to load, the parts that

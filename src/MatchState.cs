@@ -141,7 +141,7 @@ public class MatchState : BitStore.Serializable
         totalLegsPerSet = (int)reader.ReadBits(7);
         minimumReplayScore = (int)reader.ReadBits(8);
         int infosCount = (int)reader.ReadBits(3);
-        List<PlayerMatchInfo>       m_readInfos = new List<PlayerMatchInfo>();
+        List<PlayerMatchInfo>       readInfos = new List<PlayerMatchInfo>();
         profiles = new List<Profile>();
         for(int i = 0; i < infosCount; ++i)
         {
@@ -151,7 +151,7 @@ public class MatchState : BitStore.Serializable
                 case ProfileType.LoggedInHuman:
                     // A logged-in human is restored as whichever profile is current at load time.
                     profiles.Add(ProfileManager.currentProfile);
-                    m_readInfos.Add(new PlayerMatchInfo(reader));
+                    readInfos.Add(new PlayerMatchInfo(reader));
                     break;
                 case ProfileType.PredefinedCPU:
                     // The same 10-bit identifier written by Serialize, turned back into a CPU
@@ -159,11 +159,11 @@ public class MatchState : BitStore.Serializable
                     Bullsi.CPUProfile profile = (Bullsi.CPUProfile)reader.ReadBits(10);
                     CPUProfile cpuProfile = profile.LoadConfig();
                     profiles.Add(cpuProfile);
-                    m_readInfos.Add(new PlayerMatchInfo(reader));
+                    readInfos.Add(new PlayerMatchInfo(reader));
                     break;
             }
         }
-        matchInfos = m_readInfos.ToArray();
+        matchInfos = readInfos.ToArray();
     } // RestoreVersion1
     #endregion Serialisation
     

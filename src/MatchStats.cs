@@ -219,9 +219,9 @@ public class MatchStats
 		
 		int numTreblesHit = TotalTreblesHit( matchInfo );
 		
-		float doublesHitRate = (float)numTreblesHit / (float)numTreblesAttempted;
+		float treblesHitRate = (float)numTreblesHit / (float)numTreblesAttempted;
 		
-		return doublesHitRate;
+		return treblesHitRate;
 	}
 	
 	public static int TotalDartsThrown( PlayerSetInfo setInfo )
@@ -317,9 +317,9 @@ public class MatchStats
 		
 		int numTreblesHit = TotalTreblesHit( setInfo );
 		
-		float doublesHitRate = (float)numTreblesHit / (float)numTreblesAttempted;
+		float treblesHitRate = (float)numTreblesHit / (float)numTreblesAttempted;
 		
-		return doublesHitRate;
+		return treblesHitRate;
 	}
 	
 	public static int TotalTurnsTaken( PlayerLegInfo legInfo )
@@ -415,9 +415,9 @@ public class MatchStats
 		
 		int numTreblesHit = TotalTreblesHit( legInfo );
 		
-		float doublesHitRate = (float)numTreblesHit / (float)numTreblesAttempted;
+		float treblesHitRate = (float)numTreblesHit / (float)numTreblesAttempted;
 		
-		return doublesHitRate;
+		return treblesHitRate;
 	}
 		
 	/// <summary>

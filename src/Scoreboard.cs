@@ -71,8 +71,8 @@ public class Scoreboard : MonoBehaviour {
 						dartsThrownLabels[i].LocaliseAndSetText(ScoreFormatter.TotalDartsThrownDescription(lastLegInfo));
 						scoreLabels[i].LocaliseAndSetText(ScoreFormatter.UnlocalisedScoreDescription(X01Scorer.Score(lastLegInfo)));
 						if (i == activePlayerIndex) {
-							int score;
-							OutShot outShotForTurn = OutShotManager.DefaultManager.OutShotForTurn(info.LastLeg, out score);
+							int nextIndex;
+							OutShot outShotForTurn = OutShotManager.DefaultManager.OutShotForTurn(info.LastLeg, out nextIndex);
 							// The outshot stays blank when no checkout is returned.
 							if (outShotForTurn != null) {
 								outshotLabels[i].LocaliseAndSetText(outShotForTurn.ToString());

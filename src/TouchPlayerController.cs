@@ -247,13 +247,13 @@ public class TouchPlayerController : PlayerController, InputObserver {
 			inputPos.z = this.dartboard.FaceZPos;
 			inputPos.z -= this.FirstPersonCamera.transform.position.z;
 			
-			var worldPointOfHxTouch = this.FirstPersonCamera.ScreenToWorldPoint( inputPos );
+			var worldPointOfTouch = this.FirstPersonCamera.ScreenToWorldPoint( inputPos );
 			
 			// Need to offset the target point to be on the Dart to align with
 			// it's approximate center of mass
-			worldPointOfHxTouch.y += 7.0f;
+			worldPointOfTouch.y += 7.0f;
 			
-			var pointOnDartboard = worldPointOfHxTouch;
+			var pointOnDartboard = worldPointOfTouch;
 			var offDartboardDistance = pointOnDartboard.magnitude;
 			// Points beyond the board radius are pulled back onto the rim along their direction
 			// from the origin, so the board is taken to be centred at x = y = 0.

@@ -81,9 +81,9 @@ public class UIObject_Test : MonoBehaviour, InputObserver
           legInfo.AddTurn(matchState.gameRules);
           PlayerTurnInfo turnInfo = legInfo.LastTurn;
 
-          int remainingScore;
-          // remainingScore is required by the signature but not used here.
-          OutShot outShot = OutShotManager.DefaultManager.OutShotForTurn(legInfo, out remainingScore);
+          int nextIndex;
+          // nextIndex is required by the signature but not used here.
+          OutShot outShot = OutShotManager.DefaultManager.OutShotForTurn(legInfo, out nextIndex);
 
           if (outShot != null)
           {

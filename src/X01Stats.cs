@@ -297,24 +297,24 @@ public class X01Stats : MatchStats
             {
                 // Read the leg checkout stats
                 int runningAttempted = 0;
-                int runningHit = 0;
+                int runningCheckout = 0;
                 // For a leg, the second out value is the checkout score once the leg has been won
                 // and zero before, not a hit count.
-                X01Stats.CheckoutStats( leg, out runningAttempted, out runningHit );
+                X01Stats.CheckoutStats( leg, out runningAttempted, out runningCheckout );
                 
                 // Record the running number of attempted checkouts on this leg
                 totalAttempted += runningAttempted;
                 
                 // If the leg was won, then record that as a hit and record highest checkout
-                if (runningHit > 0)
+                if (runningCheckout > 0)
                 {
                     totalHit++;
                     // The highest checkout is the winning turn's score, e.g. a 121 finish raises
                     // the highest from 100 to 121 and counts once as 100+.
-                    highestCheckout = (int)Mathf.Max( highestCheckout, runningHit );
+                    highestCheckout = Mathf.Max( highestCheckout, runningCheckout );
 
                     // If the checkout is also a 100+ or higher, record this too.
-                    if (runningHit >= 100)
+                    if (runningCheckout >= 100)
                     {
                         total100Plus++;
                     }

@@ -122,10 +122,9 @@ namespace QUAVITO.ActionReplay {
 				}
 			}
 
-			byte[] keyFrameData = null;
 			// GetBuffer hands over the stream's whole backing array, which may be longer than the
 			// bytes written.
-			keyFrameData = memStream.GetBuffer();
+			byte[] keyFrameData = memStream.GetBuffer();
 
 			ActionReplayFrame keyFrame = new ActionReplayFrame(timeInterval, keyFrameData);
 			sequence.AddKeyFrame(keyFrame);			

@@ -40,8 +40,7 @@ namespace QUAVITO.ActionReplay {
 		public bool isComplete;
 
 		public ActionReplaySequence(float MaxDuration) {
-            System.Guid tmpGuid = System.Guid.NewGuid();
-			guid = tmpGuid.ToString();
+			guid = System.Guid.NewGuid().ToString();
 			maxDuration = MaxDuration;
 		}
 
@@ -129,10 +128,10 @@ namespace QUAVITO.ActionReplay {
 			// we start searching right in the middle; however, there is no guarantee that
 			// key frames are evenly distributed!
 			float t = timeInterval / Duration;
-			float numKeyFrames = keyFrames.Count-1;
-			float position = numKeyFrames * t;
-			int kfPosition = (int)Mathf.FloorToInt(position);
-			if (kfPosition == numKeyFrames) {
+			float lastKeyFrameIndex = keyFrames.Count-1;
+			float position = lastKeyFrameIndex * t;
+			int kfPosition = Mathf.FloorToInt(position);
+			if (kfPosition == lastKeyFrameIndex) {
 				// clip to next-to-the-last item so that we always work with frames index and index+1
 				kfPosition--;
 			}
@@ -152,7 +151,7 @@ namespace QUAVITO.ActionReplay {
 			}
 			while (lastFrame.timeInterval < timeInterval) {
 				// clip if we hit right end point
-				if (++kfPosition >= numKeyFrames) {
+				if (++kfPosition >= lastKeyFrameIndex) {
 					break;
 				}
 				firstFrame = keyFrames[kfPosition];
