@@ -34,15 +34,14 @@ public class CPUPlayerAI : MonoBehaviour
     {
       // With no finish available this turn, aims at the first dart of a three-dart finish for the
       // running score, falling back to T20.
-      outShot = OutShotManager.DefaultManager.OutShotForScore(X01Scorer.RunningScore(legInfo), 3);
+      outShot = OutShotManager.DefaultManager.OutShotForScore(X01Scorer.RunningScore(legInfo), MatchScorer.TotalTurnDarts);
       if (outShot != null)
       {
         return outShot.numbers[0];
       }
       else
       {
-        DartboardNumber number = new DartboardNumber("T20");
-        return number;
+        return new DartboardNumber("T20");
       }
     }
   }

@@ -156,15 +156,15 @@ public class CPUPlayer_Test : MonoBehaviour
       return;
     }
 
-    // -1 is treated as a bust and ends the turn without a result.
-    if (runningScore == -1)
+    // A bust ends the turn without a result.
+    if (runningScore == X01Scorer.Bust)
     {
       isTurnOver = true;
       return;
     }
 
     // three miss darts
-    if (matchInfo.LastTurn.throws.Count >= 3)
+    if (matchInfo.LastTurn.throws.Count >= MatchScorer.TotalTurnDarts)
     {
       isTurnOver = true;
       return;

@@ -120,7 +120,7 @@ public class CPU_AI_Configurator : MonoBehaviour
       {
         matchInfo.LastLeg.AddTurn(Bullsi.GameRules.X01);
         PlayerTurnInfo turnInfo = matchInfo.LastTurn;
-        for (int shot = 0; shot < 3; ++shot)
+        for (int shot = 0; shot < MatchScorer.TotalTurnDarts; ++shot)
         {
           // find a target to aim at
           Vector3 targetOffset = ai.CalcShotErrorOffset(matchInfo);
@@ -295,14 +295,14 @@ public class CPU_AI_Configurator : MonoBehaviour
       return;
     }
 
-    if (runningScore == -1)
+    if (runningScore == X01Scorer.Bust)
     {
       isTurnOver = true;
       return;
     }
 
     // three darts thrown - end of turn
-    if (matchInfo.LastTurn.throws.Count >= 3)
+    if (matchInfo.LastTurn.throws.Count >= MatchScorer.TotalTurnDarts)
     {
       isTurnOver = true;
       return;

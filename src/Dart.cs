@@ -435,16 +435,15 @@ public class Dart : MonoBehaviour
         // beside the wire, not inside it.
         rigidBody.MovePosition(transform.position + new Vector3(adjustment.x, adjustment.y));
 
-        eDartboardCollision dartCollision = collision;
-        if (dartCollision == eDartboardCollision.WirePoint) {
+        if (collision == eDartboardCollision.WirePoint) {
             PlayWireHitSFX();
             BounceOut();
-        }else if (dartCollision == eDartboardCollision.WireEdge) {
+        }else if (collision == eDartboardCollision.WireEdge) {
             PlayWireHitSFX();
             ProcessBristleCollision();
-        }else if (dartCollision == eDartboardCollision.Bristle) {
+        }else if (collision == eDartboardCollision.Bristle) {
             ProcessBristleCollision();
-        }else if (dartCollision == eDartboardCollision.OutsideBoard) {
+        }else if (collision == eDartboardCollision.OutsideBoard) {
             PlayWireHitSFX();
             BounceOut();
         }

@@ -244,8 +244,7 @@ public class DartboardController : MonoBehaviour
 
         float [] testAngles = new float[]{ leftAngle, rightAngle };
 
-        foreach (float angle in testAngles) {
-            float edgeAngle = (float)angle;
+        foreach (float edgeAngle in testAngles) {
 
             //http://www.lighthouse3d.com/tutorials/maths/vector-projection/
             Vector2 edgeVec = new Vector2(Mathf.Sin(edgeAngle * Mathf.PI / 180f), Mathf.Cos(edgeAngle * Mathf.PI / 180f));
@@ -289,8 +288,7 @@ public class DartboardController : MonoBehaviour
 
         float [] radii = new float[]{ r1, r2 };
 
-        foreach (float radius in radii) {
-            float r = (float)radius;
+        foreach (float r in radii) {
             Vector2 closestPointOnRadius = (point - point.normalized * r);
 
             eDartboardCollision collisionType = CollisionTypeWithWire(closestPointOnRadius, tipRadius, out adjustment);

@@ -14,7 +14,7 @@ public class FirstPersonCameraController : MonoBehaviour
     {
         cam = GetComponent<Camera>();
 
-        transform.position = new Vector3(0, 0, -236.855f);
+        transform.position = new Vector3(0, 0, -PlayerController.OcheDistance);
         transform.rotation = Quaternion.Euler(0, 0, 0);
     }
     #endregion
@@ -47,7 +47,7 @@ public class FirstPersonCameraController : MonoBehaviour
         // the top; landscape does the same along x.
         if (Screen.width < Screen.height) {//if width is limiting factor, configure top and bottom
             Rect viewRect = DartboardRect();
-            float aspectHeight = (float)viewRect.height / (float)viewRect.width;
+            float aspectHeight = viewRect.height / viewRect.width;
             float heightLimit = Screen.height - Mathf.Round(viewRect.height * 0.5f);
 
             float l = heightLimit * 2.0f / Screen.width;
@@ -60,7 +60,7 @@ public class FirstPersonCameraController : MonoBehaviour
             cam.projectionMatrix = PerspectiveOffCenter(b, t, le, r, cam.nearClipPlane, cam.farClipPlane);
         }else {//width is not limiting, configure left and right
             Rect viewRect = DartboardRect();
-            float aspectHeight = (float)viewRect.height / (float)viewRect.width;
+            float aspectHeight = viewRect.height / viewRect.width;
             float widthLimit = Screen.width - Mathf.Round(viewRect.width * 0.5f);
 
             float w = Screen.height / (widthLimit * 2.0f);
@@ -115,14 +115,14 @@ public class FirstPersonCameraController : MonoBehaviour
     {
         Rect viewRect = new Rect(0, 0, 0, 0);
         if (Screen.width < Screen.height) {
-            viewRect.width = (float)Screen.width;
+            viewRect.width = Screen.width;
             viewRect.height = viewRect.width;
             float heightRatio = (Screen.height - viewRect.height) / viewRect.width;
             if (heightRatio > 0.5f) {
                 viewRect.height = Screen.height - viewRect.width * 0.5f;
             }
         }else {
-            viewRect.width = (float)Screen.height;
+            viewRect.width = Screen.height;
             viewRect.height = viewRect.width;
             float widthRatio = (Screen.width - viewRect.width) / Screen.height;
             if (widthRatio > 0.5f) {

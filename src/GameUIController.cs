@@ -27,7 +27,7 @@ public class GameUIController : MonoBehaviour {
 			RenderTexture rt = new RenderTexture(512, 512, 16);
 			closeupCam.GetComponent<Camera>().targetTexture = rt;
 			closeupCamImage.gameObject.SetActive(true);
-			closeupCamImage.texture = rt as Texture;
+			closeupCamImage.texture = rt;
 			ConfigureCloseUpCamViewPort();
 		} else {
 			closeupCamImage.gameObject.SetActive(false);

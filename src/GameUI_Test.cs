@@ -104,7 +104,7 @@ public class GameUI_Test : MonoBehaviour {
 
 						yield return new WaitForSecondsOrClick(delay, ShouldBypassDelay);
 
-						for (int throwIndex = 0; throwIndex < 3; throwIndex++) {
+						for (int throwIndex = 0; throwIndex < MatchScorer.TotalTurnDarts; throwIndex++) {
 
 							turnInfo.AddThrow();
 

@@ -147,7 +147,7 @@ public class OutShotManager
         // Each pass tries the score as it stood one dart earlier with one dart fewer. When the
         // thrown darts don't fit, the first one is dropped and its points taken off, e.g. 100 with
         // T20 thrown becomes 40 for two darts.
-        for ( int dartsToUse = 3; dartsToUse > 0; dartsToUse-- ) 
+        for ( int dartsToUse = MatchScorer.TotalTurnDarts; dartsToUse > 0; dartsToUse-- ) 
 		{
 			OutShot outshot = OutShotForScore( score, dartsToUse );
 			

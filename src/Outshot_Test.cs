@@ -51,7 +51,7 @@ public class Outshot_Test : MonoBehaviour
 		{
 			// Create a new label
 			int count = labels.Count;
-			UnityEngine.UI.Text newLabel = Instantiate<UnityEngine.UI.Text>( defaultLabel ) as UnityEngine.UI.Text;
+			UnityEngine.UI.Text newLabel = Instantiate<UnityEngine.UI.Text>( defaultLabel );
 			newLabel.name = "Label " + count.ToString();
 			newLabel.SetEmpty();
 			
@@ -125,7 +125,7 @@ public class Outshot_Test : MonoBehaviour
 			UnityEngine.UI.Text label = LabelAtIndex(labelIndex);
 			string text = string.Empty;
 			
-			for (int i=0; i<3; ++i)
+			for (int i=0; i<MatchScorer.TotalTurnDarts; ++i)
 			{
 				turnInfo.AddThrow();
 				PlayerThrowInfo throwInfo = turnInfo.LastThrow;
@@ -145,7 +145,7 @@ public class Outshot_Test : MonoBehaviour
 			
 			// Asks for a checkout of the leg's remaining score using up to three darts, after the
 			// turn has been finished.
-			OutShot outshot = outshotManager.OutShotForScore( X01Scorer.Score( legInfo ), 3 );
+			OutShot outshot = outshotManager.OutShotForScore( X01Scorer.Score( legInfo ), MatchScorer.TotalTurnDarts );
 			
 			if (outshot != null)
 			{
@@ -187,7 +187,7 @@ public class Outshot_Test : MonoBehaviour
 			
 			// Outshot
 			label = LabelAtIndex(labelIndex);
-			OutShot outshot = outshotManager.OutShotForScore( legScore, 3 );
+			OutShot outshot = outshotManager.OutShotForScore( legScore, MatchScorer.TotalTurnDarts );
 			if (outshot != null)
 			{
 				label.SetText( "Outshot = " + outshot.ToString() + ", Score = " + outshot.score );
@@ -198,7 +198,7 @@ public class Outshot_Test : MonoBehaviour
 			}
 			++labelIndex;
 
-			for (int i=0; i<3; ++i)
+			for (int i=0; i<MatchScorer.TotalTurnDarts; ++i)
 			{
 				label = LabelAtIndex(labelIndex);
 				string text = string.Empty;

@@ -6,7 +6,7 @@ public class PlayerController : MonoBehaviour {
 	#region Constants
 	/// <summary>
 	/// Distance from the oche used by the throwing code; it shares units with the dartboard and the
-	/// dart speed of 393 in PlayerTouch.
+	/// dart speed of 393 in TouchPlayerController.
 	/// </summary>
 	public const float OcheDistance = 236.855f;
 	
@@ -178,7 +178,7 @@ public class PlayerController : MonoBehaviour {
 		var newDarts = new List<Dart>( );
 		// Always makes three darts; with fewer configs they repeat by index mod length, for
 		// example two configs give A, B, A. An empty array throws.
-		for ( int i = 0; i < 3; ++i ) {
+		for ( int i = 0; i < MatchScorer.TotalTurnDarts; ++i ) {
 			var newDart = Dart.CreateInstance( ).GetComponent<Dart>( );
 			newDart.ConfigureDartForThrowingWithComponents( configs[ i % configs.Length] ) ;
 			

@@ -187,9 +187,9 @@ public class PlayerLegInfo : BitStore.Serializable
                 totalCheckoutsAttempted = tca;
                 checkout = co;
                 turnPointsScored = X01Scorer.TurnPointsScored(this);
-                // -1 from the scorer skips the point totals for this turn, though the turn still
+                // A bust from the scorer skips the point totals for this turn, though the turn still
                 // counts below.
-                if (turnPointsScored != -1)
+                if (turnPointsScored != X01Scorer.Bust)
                 {
                     totalPointsScored += turnPointsScored;
 

@@ -61,7 +61,7 @@ public class Player_Test : MonoBehaviour
 					
 					// A turn ends after three darts or when the leg reaches exactly 0, whichever
 					// happens first.
-					turnIsFinished = MatchStats.TotalDartsThrown( player.matchInfo.LastTurn ) >= 3;
+					turnIsFinished = MatchStats.TotalDartsThrown( player.matchInfo.LastTurn ) >= MatchScorer.TotalTurnDarts;
 					legIsFinished = (X01Scorer.RunningScore( player.matchInfo.LastLeg ) == 0);
 				}
 				

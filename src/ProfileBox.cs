@@ -34,8 +34,8 @@ public class ProfileBox : MonoBehaviour {
 		case Bullsi.GameRules.X01: {
 			int runningTurnScore = X01Scorer.RunningScore(legInfo);
 			int score = 0;
-			// -1 means there is no running turn score, so the leg score is shown.
-			if (runningTurnScore == -1) {
+			// A bust leaves no running turn score, so the leg score is shown.
+			if (runningTurnScore == X01Scorer.Bust) {
 				score = X01Scorer.Score(legInfo);
 			}
 			else {

@@ -57,7 +57,7 @@ public class Scorer_Test : MonoBehaviour
 			legInfo.AddTurn( Bullsi.GameRules.X01 );
 			PlayerTurnInfo turnInfo = legInfo.LastTurn;
 			
-			for (int j=0; j<3; ++j)
+			for (int j=0; j<MatchScorer.TotalTurnDarts; ++j)
 			{
 				turnInfo.AddThrow();
 				PlayerThrowInfo throwInfo = turnInfo.LastThrow;
@@ -110,7 +110,7 @@ public class Scorer_Test : MonoBehaviour
 			legInfo.AddTurn( Bullsi.GameRules.X01 );
 			PlayerTurnInfo turnInfo = legInfo.LastTurn;
 			
-			for (int j=0; j<3; ++j)
+			for (int j=0; j<MatchScorer.TotalTurnDarts; ++j)
 			{
 				turnInfo.AddThrow();
 				PlayerThrowInfo throwInfo = turnInfo.LastThrow;

@@ -102,7 +102,7 @@ public class UIObject_Test : MonoBehaviour, InputObserver
           else
           {
             // 3 darts don't outshot
-            for (int k = 0; k < 3; k++)
+            for (int k = 0; k < MatchScorer.TotalTurnDarts; k++)
             {
               turnInfo.AddThrow();
               PlayerThrowInfo info = turnInfo.LastThrow;

@@ -318,7 +318,7 @@ public class Umpire : MonoBehaviour, InputObserver {
     }
     /// <summary>
     /// A running score of 0 ends the leg in a win, and the leg result may roll up into set and
-    /// match results. A running score of -1 ends the turn with no winner, and three darts always
+    /// match results. A bust ends the turn with no winner, and three darts always
     /// end it.
     /// </summary>
     private void ProcessX01Score(PlayerMatchInfo activeMatchInfo, out bool isTurnOver, out int turnPointsScored) {
@@ -356,9 +356,9 @@ public class Umpire : MonoBehaviour, InputObserver {
                     }
                 }
             }
-        } else if (runningScore == -1) {
+        } else if (runningScore == X01Scorer.Bust) {
             isTurnOver = true;
-        } else if (activeMatchInfo.LastTurn.throws.Count >= 3) {
+        } else if (activeMatchInfo.LastTurn.throws.Count >= MatchScorer.TotalTurnDarts) {
             isTurnOver = true;
         }
     }
@@ -367,7 +367,7 @@ public class Umpire : MonoBehaviour, InputObserver {
         isTurnOver = false;
         turnPointsScored = PracticeScorer.TurnPointsScored(matchInfo.LastLeg);
 
-        if (matchInfo.LastTurn.throws.Count >= 3) {
+        if (matchInfo.LastTurn.throws.Count >= MatchScorer.TotalTurnDarts) {
             isTurnOver = true;
             // In practice the turn is closed here as well as in FinishAllMatchInfosForTurn, which
             // closes the last turn again afterwards.

@@ -75,7 +75,7 @@ public class X01Stats : MatchStats
         }
 
         // We may need extra zeros in the case player threw no darts
-        while (averages.Count < 3)
+        while (averages.Count < MatchScorer.TotalTurnDarts)
         {
             averages.Add (0);
         }
