@@ -84,12 +84,12 @@ public class DartsEditorController : MonoBehaviour {
 			return flight.flight == p.darts[0].flight;
 		}, false);
 		shaftsCarousel.SelectChildByFunction((GameObject go, int idx) => { 
-			DartComponent.Shaft flight = go.GetComponent<DartComponent.Shaft>();
-			return flight.shaft == p.darts[0].shaft;
+			DartComponent.Shaft shaft = go.GetComponent<DartComponent.Shaft>();
+			return shaft.shaft == p.darts[0].shaft;
 		}, false);
 		barrelsCarousel.SelectChildByFunction((GameObject go, int idx) => { 
-			DartComponent.Barrel flight = go.GetComponent<DartComponent.Barrel>();
-			return flight.barrel == p.darts[0].barrel;
+			DartComponent.Barrel barrel = go.GetComponent<DartComponent.Barrel>();
+			return barrel.barrel == p.darts[0].barrel;
 		}, false);
 		// Starts the new icon at zero.
 		newButton.Configure (0);
@@ -197,11 +197,11 @@ public class DartsEditorController : MonoBehaviour {
 	}
 
 	public void ProShopButtonPushed () { 
-		SceneFader.FadeOutAndLoadScene ((System.Enum)Scene.ProShop);
+		SceneFader.FadeOutAndLoadScene (Scene.ProShop);
 	}
 
 	public void BackButtonPushed () {
-		SceneFader.FadeOutAndLoadScene ((System.Enum)Scene.Carousel);
+		SceneFader.FadeOutAndLoadScene (Scene.Carousel);
 	}
 	
 	public void NewButtonPushed () {

@@ -103,7 +103,7 @@ public class GetCoinsController : MonoBehaviour {
 		// Clones are parented next to the template with worldPositionStays false, so they keep the
 		// template's layout-relative placement; names follow creation order ("Cell 0", "Cell 1",
 		// …).
-		var newCellObject = GameObject.Instantiate(templatePurchaseCell.gameObject) as GameObject;
+		var newCellObject = GameObject.Instantiate(templatePurchaseCell.gameObject);
 		GetCoinsCell cell = newCellObject.GetComponent<GetCoinsCell>();
 		cell.gameObject.SetActive(true);
 		cell.name = "Cell " + purchaseCells.Count;

@@ -204,8 +204,7 @@ public class PlayFabProfile: Profile, OnlineProfile
         {
             string nick = nickname;
             // Having any nickname earns one star; no other path gives a star here.
-            int starCount = nick != null && nick.Length > 0 ? 1 : 0;
-            return starCount;
+            return nick != null && nick.Length > 0 ? 1 : 0;
         }
     }
 

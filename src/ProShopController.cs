@@ -244,10 +244,10 @@ public class ProShopController : MonoBehaviour
                 continue;
             }
 
-            GameObject itemObject = GameObject.Instantiate(originalGObject) as GameObject;
+            GameObject itemObject = GameObject.Instantiate(originalGObject);
             itemObject.name = originalGObject.name;
 
-            GameObject item = GameObject.Instantiate(templateContainer) as GameObject;
+            GameObject item = GameObject.Instantiate(templateContainer);
             item.name = "Item " + carousel.transform.childCount;
             item.SetActive(true);
 

@@ -45,7 +45,7 @@ namespace QUAVITO.Monetisation
 
 			// Screen height in canvas units. The banner's pixel size is divided by the same scale
 			// factor, so subtracting it leaves the height the content can use.
-			var offset = Mathf.Floor(canvas.pixelRect.height / canvas.scaleFactor);	// height not including ad banner
+			var contentHeight = Mathf.Floor(canvas.pixelRect.height / canvas.scaleFactor);	// height not including ad banner
 			
 			var bannerSize = AdmobController.BannerPixelSize;
 			
@@ -54,15 +54,15 @@ namespace QUAVITO.Monetisation
 			switch (placement)
 			{
 				case eAdmobBannerPlacement.Top:
-					offset -= bannerSize.y;	
+					contentHeight -= bannerSize.y;	
 					// A top banner keeps the content anchored to the bottom edge, and a bottom
 					// banner anchors it to the top edge.
-					transform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom,0,offset);
+					transform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom,0,contentHeight);
 					break;
 				
 				case eAdmobBannerPlacement.Bottom:
-					offset -= bannerSize.y;	
-					transform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top,0,offset);
+					contentHeight -= bannerSize.y;	
+					transform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top,0,contentHeight);
 					break;
 	
 				case eAdmobBannerPlacement.Hidden:

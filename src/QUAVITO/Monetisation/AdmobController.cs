@@ -98,7 +98,7 @@ namespace QUAVITO.Monetisation
 		}
 	
 		/// <summary>
-		/// Shows the interstitial ad. One will be loaded for duration. You can call this even if not ready to show, the closer will simply call your completion straight away; or you can call IsReadyToShowInterstitial()
+		/// Shows the interstitial ad. One will be loaded for duration. You can call this even if not ready to show, the closer will simply call your completion straight away; or you can call IsReadyToShowInterstitialAdvert()
 		/// </summary>
 
 		public static void ShowInterstitialAd(InterstitialDelegate completion)
@@ -538,16 +538,13 @@ namespace QUAVITO.Monetisation
 
 				long prefReadDate = Convert.ToInt64(prefDateString);
 
-				DateTime dt = DateTime.FromBinary(prefReadDate);
-	
-				return dt;
+				return DateTime.FromBinary(prefReadDate);
 			}
 
 			set
 			{
 				// Write out as string date
-				DateTime dateToWrite = value;
-				PlayerPrefs.SetString(InterstitialAdDisplayDateKey, dateToWrite.ToBinary().ToString());
+				PlayerPrefs.SetString(InterstitialAdDisplayDateKey, value.ToBinary().ToString());
 				// Saved at once, so the schedule survives if the app is killed.
 				PlayerPrefs.Save();
 			}
