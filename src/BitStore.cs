@@ -133,7 +133,7 @@ public class BitStore {
             UInt64 val = 0;
             while (sizeInBytes > 0) {
                 val <<= 8;
-                val |= (uint)storage[idx++];
+                val |= storage[idx++];
                 --sizeInBytes;
             }
             return val;
@@ -169,8 +169,7 @@ public class BitStore {
             obj.Serialize(bits);
 
             var bytes = bits.ToByteArray();
-            var b64str = Convert.ToBase64String(bytes);
-            return b64str;
+            return Convert.ToBase64String(bytes);
         }
         public static void RestoreFromString(Serializable obj, string str) {
             var inBytes = Convert.FromBase64String(str);

@@ -70,7 +70,7 @@ public class CSVHelper
 
 		#endregion
 
-		#region Parsing
+		#region Writing
 
 		/// <summary>
 		/// Each inner list becomes one line, with fields joined by commas and no comma after the

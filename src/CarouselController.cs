@@ -189,7 +189,7 @@ public class CarouselController : MonoBehaviour
 
         if (targetMenuItem == MenuItem.DartsEditor || targetMenuItem == MenuItem.ProShop)
         {
-            var profilesStage = carouselStages[0];
+            var profilesStage = carouselStages[(int)eCarouselStageID.Main];
             profilesStage.SelectChildByFunction((gameObject, childIndex) =>
             {
                 var menuItem = gameObject.GetComponent<CarouselItem>().menuItem;
@@ -197,7 +197,7 @@ public class CarouselController : MonoBehaviour
             }, false);
             newStackOrder.Add(profilesStage);
 
-            var targetStage = carouselStages[1];
+            var targetStage = carouselStages[(int)eCarouselStageID.Player];
             targetStage.SelectChildByFunction((gameObject, childIndex) =>
             {
                 return gameObject.GetComponent<CarouselItem>().menuItem == targetMenuItem;
@@ -206,25 +206,25 @@ public class CarouselController : MonoBehaviour
         }
         else if (SceneFader.PreviousSceneName() == Scene.HowToPlay.GetStringValue())
         {
-            var moreStage = carouselStages[0];
-            moreStage.SelectChildByFunction((gameObject, childIndex) =>
+            var mainStage = carouselStages[(int)eCarouselStageID.Main];
+            mainStage.SelectChildByFunction((gameObject, childIndex) =>
                 {
                     return gameObject.GetComponent<CarouselItem>().menuItem == MenuItem.Games;
                 }, false);
 
-            var gameMatchStage = carouselStages[3];
+            var gameMatchStage = carouselStages[(int)eCarouselStageID.Games];
             gameMatchStage.SelectChildByFunction((gameObject, childIndex) =>
             {
                 return gameObject.GetComponent<CarouselItem>().menuItem == MenuItem.HowToPlay;
             }, false);
 
-            newStackOrder.Add(moreStage);
+            newStackOrder.Add(mainStage);
             newStackOrder.Add(gameMatchStage);
         }
         else
         {
             // Just add the main screen
-            newStackOrder.Add(carouselStages[0]);
+            newStackOrder.Add(carouselStages[(int)eCarouselStageID.Main]);
         }
 
         navStack.SetStack(newStackOrder.ToArray());
@@ -604,7 +604,7 @@ public class CarouselController : MonoBehaviour
                 else
                 {
                     // Do not have save data for that tournament, launch new!
-                    var newtournament = TournamentController.CreateInstance(config).GetComponent<TournamentController>();
+                    var newtournament = TournamentController.CreateInstance(config);
                     newtournament.LaunchNewTournament();
                 }
             }
@@ -631,7 +631,7 @@ public class CarouselController : MonoBehaviour
                 if (buttonIndex == 1)
                 {
                     var config = gameItem.tournamentConfig;
-                    var tournament = TournamentController.CreateInstance(config).GetComponent<TournamentController>();
+                    var tournament = TournamentController.CreateInstance(config);
                     tournament.LaunchNewTournament();    
                 }
             });

@@ -282,8 +282,8 @@ public class CarouselStage : MonoBehaviour, InputObserver {
 	public void SelectPrevChildAnimated() {
 		// The target is not wrapped. Update maps it back to a child index through
 		// MapScrollPosToChildIndex.
-		float floorIndexF = Mathf.Round(scrollPosition) - 1;
-		AnimateToScrollPosition(floorIndexF);
+		float prevIndexF = Mathf.Round(scrollPosition) - 1;
+		AnimateToScrollPosition(prevIndexF);
 	}
 	public void SelectNextChildAnimated() {
 		float nextIndexF = Mathf.Round(scrollPosition) + 1;
@@ -303,8 +303,7 @@ public class CarouselStage : MonoBehaviour, InputObserver {
     		}
     		
     		int selectedIndex = MapScrollPosToChildIndex(scrollPosition);
-    		GameObject selectedChild = kiddos[selectedIndex];
-    		return selectedChild;
+    		return kiddos[selectedIndex];
         }
 	}
 
@@ -403,14 +402,14 @@ public class CarouselStage : MonoBehaviour, InputObserver {
 			float scale = 30;
 			// Faster flicks last longer, with a minimum of 0.25 s. For example, a velocity of 15
 			// gives 0.5 s and travels about 3.75 items before rounding.
-			float animSpeed = Mathf.Abs(inputXVel) / scale;
-			animSpeed = Mathf.Max(0.25f, animSpeed);
+			float animDuration = Mathf.Abs(inputXVel) / scale;
+			animDuration = Mathf.Max(0.25f, animDuration);
 
 			float newPos = scrollPosition;
-			newPos += (inputXVel * animSpeed * 0.5f);
+			newPos += (inputXVel * animDuration * 0.5f);
 			newPos = Mathf.Round(newPos);
 
-			scrollAnim = new CarouselAnimation(scrollPosition, newPos, animSpeed);
+			scrollAnim = new CarouselAnimation(scrollPosition, newPos, animDuration);
 			scrollAnim.easeOutOnly = true;
 		} else {
 			//	no velocity, just snap to the closest item

@@ -75,7 +75,7 @@ public class HowToPlayController : MonoBehaviour {
 	private void ReturnToCarousel () {
 		// Marks the tutorial played whether it ended or was skipped with the finish button.
 		HasTutorialBeenPlayed = true;
-		SceneFader.FadeOutAndLoadScene ((System.Enum)Scene.Carousel);
+		SceneFader.FadeOutAndLoadScene (Scene.Carousel);
 	}
 	
 	public void FinishButtonPushed () {

@@ -108,12 +108,12 @@ public class LoadingAppController : MonoBehaviour {
 			// Needs to be online
 			
 			// Relaunch last autosaved tournament if any
-			OnlineProgression profile = ProfileManager.currentProfile.progress as OnlineProgression;
-			if (profile != null) {
-				TournamentConfig tournamentConfig = profile.currentAutosaveTournament().LoadConfig ();
+			OnlineProgression progress = ProfileManager.currentProfile.progress as OnlineProgression;
+			if (progress != null) {
+				TournamentConfig tournamentConfig = progress.currentAutosaveTournament().LoadConfig ();
 				if (tournamentConfig != null) {
 					TournamentController tc = TournamentController.CreateInstance(tournamentConfig);
-					tc.LaunchSavedTournament (profile.currentAutosaveTournamentState ());
+					tc.LaunchSavedTournament (progress.currentAutosaveTournamentState ());
 					isLaunchingAutoSaveGame = true;
 				}
 			}
@@ -122,7 +122,7 @@ public class LoadingAppController : MonoBehaviour {
 		// A resumed tournament loads its own scene, so nextScene is loaded only when nothing was
 		// resumed.
 		if (isLaunchingAutoSaveGame == false) {
-			SceneFader.FadeOutAndLoadScene((Enum)nextScene);
+			SceneFader.FadeOutAndLoadScene(nextScene);
 		}
 	}
 	

@@ -88,9 +88,9 @@ public class TournamentController : MonoBehaviour
 		// update online profile, if necessary
 		if (id != Bullsi.Tournament.INVALID)
 		{
-			var profile = ProfileManager.currentProfile.progress as OnlineProgression;
-			if (profile != null)
-				profile.SetTournamentRoundReached(id, state.matchesStates.Count);
+			var progress = ProfileManager.currentProfile.progress as OnlineProgression;
+			if (progress != null)
+				progress.SetTournamentRoundReached(id, state.matchesStates.Count);
 		}
 		
 		SceneFader.FadeOutAndLoadScene(config.scene);
@@ -136,9 +136,9 @@ public class TournamentController : MonoBehaviour
 			IsPlayingLastRound() &&
 			CurrentMatchState().matchInfos[0].result == ePlayResult.Winner)
 		{
-			var profile = ProfileManager.currentProfile.progress as OnlineProgression;
-			if (profile != null)
-				profile.IncrementWonCountForTrophy(config.trophy);
+			var progress = ProfileManager.currentProfile.progress as OnlineProgression;
+			if (progress != null)
+				progress.IncrementWonCountForTrophy(config.trophy);
 
 			playerWon = true;
 		}

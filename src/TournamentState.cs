@@ -15,7 +15,7 @@ public class TournamentState : Serializable
 	public void Serialize(Writer writer)
 	{
 		// data structure version
-		writer.WriteByteAlignedInteger((ulong) 1, 1);
+		writer.WriteByteAlignedInteger(1, 1);
 		
 		// save state
 		writer.WriteByteAlignedInteger((ulong) matchesStates.Count, 1);
@@ -32,11 +32,10 @@ public class TournamentState : Serializable
 	
 	private void RestoreVersion1(Reader reader, int versionBeingLoaded)
 	{
-		// This value is the number of match states stored, not a version.
-		var versionsStored = (int) reader.ReadByteAlignedInteger(1);
+		var matchStateCount = (int) reader.ReadByteAlignedInteger(1);
 		
 		matchesStates.Clear();
-		for(var i = 0; i < versionsStored; i++)
+		for(var i = 0; i < matchStateCount; i++)
 		{
 			var matchState = new MatchState();
 			

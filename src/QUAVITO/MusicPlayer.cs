@@ -66,9 +66,8 @@ namespace QUAVITO {
 
 			// Each frame counts for its own real time, so fading keeps its rate at any frame rate and
 			// goes on while the game is paused.
-			float deltaVolume = Time.unscaledDeltaTime;
 			// Volume changes 0.2 per second, so fading in to 0.35 from silence takes about 1.75 s.
-			float changeAmount = 0.2f * deltaVolume;
+			float changeAmount = 0.2f * Time.unscaledDeltaTime;
 			
 			if (audioSource_.volume < targetVolume) {
 				audioSource_.volume = Mathf.Min( audioSource_.volume + changeAmount, targetVolume );

@@ -34,7 +34,7 @@ namespace QUAVITO
 				if (instance == null)
 				{
 					var prefab = Resources.Load<GameObject>("Prefabs/Scene Fader");
-					GameObject obj = Instantiate(prefab) as GameObject;
+					GameObject obj = Instantiate(prefab);
 					obj.name = "Scene Fader";
 
 					instance = obj.GetComponent<SceneFader>();

@@ -27,9 +27,9 @@ namespace QUAVITO
 	        return Mathf.Floor(dpSize * DPToPixel);
 	    }
 	
-	    public static float ConvertPixelToDP(float dpSize)
+	    public static float ConvertPixelToDP(float pixelSize)
 	    {
-	        return Mathf.Floor(dpSize * PixelToDP);
+	        return Mathf.Floor(pixelSize * PixelToDP);
 	    }
 
 		/// <summary>
